@@ -305,7 +305,7 @@ namespace Match3Board
         /// Token.Init receives this cell. Init below reads Token right after a spawn, so the spawn
         /// must leave Token assigned.
         /// </summary>
-        public void SpawnToken(bool FadeIn, TipoToken _tipo)
+        public void SpawnToken(bool FadeIn = true, TipoToken _tipo = TipoToken.Token)
         {
             GameObject gameObject = PoolManager.Pools["BoardItems"].Spawn("Token").gameObject;
             gameObject.GetComponent<Token>().Init(this, FadeIn, _tipo);

@@ -1512,7 +1512,7 @@ namespace Match3Board
         /// True only if every entry is non-null, has this piece's spriteId and is a plain Token. In
         /// swap mode, entries must also have no overlay. An empty array returns true.
         /// </summary>
-        public bool CombinaCom(Token[] boardTokens)
+        public bool CombinaCom(params Token[] boardTokens)
         {
             foreach (Token _boardToken in boardTokens)
             {
