@@ -52,6 +52,7 @@ public class MainMenu : MonoBehaviour
 
 
         WelcomeText = LocalizationManager.GetTermTranslation("welcome", false);
+        Social.localUser.Authenticate(GameCenterConnected);
     }
 
     private void GameCenterConnected(bool success)

@@ -14,12 +14,14 @@ public static class SoundManager
     public static readonly List<string> PlayingSFX = new List<string>();
 
     public static AudioClip Load(string name) => new AudioClip { name = name };
-    public static void PlaySFX(string clipName, bool looping = false, float delay = 0f, float volume = float.MaxValue, float pitch = float.MaxValue) => PlayingSFX.Add(clipName);
+    public static void PlaySFX(string clipName, bool looping = false, float delay = 0f, float volume = float.MaxValue, float pitch = float.MaxValue,
+        Vector3 location = default(Vector3), Action<AudioClip> runOnEndFunction = null, SoundDuckingSetting duckingSetting = SoundDuckingSetting.DoNotDuck,
+        float duckVolume = 0f, float duckPitch = 1f) => PlayingSFX.Add(clipName);
     public static void PlaySFX(AudioClip clip, bool looping = false, float delay = 0f, float volume = float.MaxValue, float pitch = float.MaxValue,
         Vector3 location = default(Vector3), Action<AudioClip> runOnEndFunction = null, SoundDuckingSetting duckingSetting = SoundDuckingSetting.DoNotDuck,
         float duckVolume = 0f, float duckPitch = 1f) => PlayingSFX.Add(clip.name);
-    public static void PlayCappedSFX(string clipName, string cappedID, float volume = float.MaxValue, float pitch = float.MaxValue) => PlayCapped(clipName, cappedID);
-    public static void PlayCappedSFX(AudioClip clip, string cappedID, float volume = float.MaxValue, float pitch = float.MaxValue) => PlayCapped(clip.name, cappedID);
+    public static void PlayCappedSFX(string clipName, string cappedID, float volume = float.MaxValue, float pitch = float.MaxValue, Vector3 location = default(Vector3)) => PlayCapped(clipName, cappedID);
+    public static void PlayCappedSFX(AudioClip clip, string cappedID, float volume = float.MaxValue, float pitch = float.MaxValue, Vector3 location = default(Vector3)) => PlayCapped(clip.name, cappedID);
     static readonly Dictionary<string, int> cappedAt = new Dictionary<string, int>();
     /// <summary>An effect under a cap plays at most once a frame.</summary>
     static void PlayCapped(string name, string cappedID)

@@ -13,6 +13,7 @@ public class PurchasableItem
 public class PurchaseEvent
 {
     public PurchasableItem PurchasedItem;
+    public string Receipt;
 }
 
 public static class Unibiller

@@ -79,7 +79,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android, WebGLPlayer }
+    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, OSXPlayer, IPhonePlayer, Android, WebGLPlayer, WP8Player }
 
     public static class Application
     {
@@ -91,6 +91,11 @@ namespace UnityEngine
         public static void LoadLevelAdditive(string name) => Engine.LoadScene(name, true);
         public static void Quit() => Engine.Quit = true;
         public static void OpenURL(string url) => Console.WriteLine("[open url] " + url);
+    }
+
+    public class UnityException : Exception
+    {
+        public UnityException(string message) : base(message) { }
     }
 
     public static class Debug
@@ -110,9 +115,15 @@ namespace UnityEngine
     /// <summary>No platform sign-in here: the local user never authenticates.</summary>
     public static class Social
     {
-        public sealed class LocalUser { public string userName = ""; public string id = "0"; public bool underage; public bool authenticated; }
+        public sealed class LocalUser
+        {
+            public string userName = ""; public string id = "0"; public bool underage; public bool authenticated;
+            /// <summary>No sign-in service here: authentication always fails.</summary>
+            public void Authenticate(Action<bool> callback) => callback(false);
+        }
         public static readonly LocalUser localUser = new LocalUser();
         public static void ShowAchievementsUI() => Debug.Log("Achievements are not available: not signed in");
+        public static void ReportProgress(string id, double progress, Action<bool> callback) => callback(false);
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -1,0 +1,34 @@
+/*
+ * Loads scenes for the game: LoadingNow is true from the call until the new scene has run its first
+ * frame, and LasttLevelLoaded names the scene that was left, for the credits to go back to.
+ */
+using System.Collections;
+using UnityEngine;
+
+public class Loading : MonoBehaviour
+{
+    public static Loading instance;
+    public static string LasttLevelLoaded = string.Empty;
+
+    public bool LoadingNow;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    public void LoadLevel(string name)
+    {
+        LoadingNow = true;
+        LasttLevelLoaded = Application.loadedLevelName;
+        StartCoroutine(DoLoadLevel(name));
+    }
+
+    private IEnumerator DoLoadLevel(string name)
+    {
+        Application.LoadLevel(name);
+        yield return null;
+        yield return null;
+        LoadingNow = false;
+    }
+}
