@@ -1,1 +1,169 @@
-class P{static void Main(){}}
+// The start program: the host's part of the engine. It creates Main (kept across scenes), builds
+// each scene the game loads, runs the frames at the fixed step and reads typed commands that press
+// the game's buttons, keys and board cells. The save folder is the first argument, or GAME_SAVE_DIR.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Match3Board;
+using UnityEngine;
+
+static class Program
+{
+    const string Help = "commands: show | click <name or parent/name> | hover <name> | type <text> | key <key> | hold <key> <seconds> | tap <col> <row> | drag <col> <row> <col> <row> ... | pinch <in|out> <amount> | swipe <dx> <dy> | wait <seconds> | help | quit";
+
+    static void Main(string[] args)
+    {
+        var dir = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
+        if (!string.IsNullOrEmpty(dir)) Application.persistentDataPath = dir;
+        Engine.BuildScene = Scenes.Build;
+        Scenes.Prefabs();
+        Engine.BeginBuild();
+        Scenes.Persistent();
+        Engine.EndBuild(Engine.SceneObjects.ToList());
+        Application.LoadLevel("MainMenu");
+        Run(1);
+        Console.WriteLine(Help);
+        Show();
+        string line;
+        while (!Engine.Quit && (line = Console.ReadLine()) != null)
+        {
+            Console.WriteLine("> " + line);
+            try { Execute(line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); }
+            catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException) { Console.WriteLine("? " + Help); }
+        }
+        Console.WriteLine("bye");
+    }
+
+    static void Execute(string[] cmd)
+    {
+        if (cmd.Length == 0) return;
+        var arg = cmd.Length > 1 ? cmd[1] : "";
+        var nums = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        switch (cmd[0].ToLowerInvariant())
+        {
+            case "show": Show(); return;
+            case "help": Console.WriteLine(Help); return;
+            case "quit": Engine.Quit = true; return;
+            case "wait": Run(Num(nums[0])); return;
+            case "click": Act(arg, Click); break;
+            case "hover": Act(arg, g => { g.SendMessage("OnMouseEnter"); g.SendMessage("OnMouseOver"); g.GetComponent<tk2dUIItem>()?.SimulateHover(true); }); break;
+            case "type":
+                var input = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<tk2dUITextInput>()).FirstOrDefault(t => t.IsFocus);
+                if (input == null) Console.WriteLine("no text field has the focus"); else input.Type(arg);
+                break;
+            case "key": Key(arg, 0); break;
+            case "hold": Key(nums[0], Num(nums[1])); break;
+            case "tap": Cell(Int(nums[0]), Int(nums[1]), t => { Mouse(t, true, "OnMouseDown"); Mouse(t, false, "OnMouseUp"); }); break;
+            case "drag":
+                var cells = new List<Token>();
+                for (int i = 0; i + 1 < nums.Length; i += 2) Cell(Int(nums[i]), Int(nums[i + 1]), cells.Add);
+                if (cells.Count == 0) break;
+                Mouse(cells[0], true, "OnMouseDown");
+                for (int i = 1; i < cells.Count; i++) { cells[i - 1].SendMessage("OnMouseExit"); cells[i].SendMessage("OnMouseEnter"); Run(0.1f); }
+                Mouse(cells[0], false, "OnMouseUp");
+                break;
+            case "pinch": EasyTouch.Pinch(nums[0] == "in" ? -Num(nums[1]) : Num(nums[1])); break;
+            case "swipe": EasyTouch.Swipe(new Vector2(Num(nums[0]), Num(nums[1]))); break;
+            default: Console.WriteLine("? " + Help); return;
+        }
+        Run(1);
+    }
+
+    static float Num(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+    static int Int(string s) => int.Parse(s, CultureInfo.InvariantCulture);
+
+    /// <summary>Runs frames at the fixed step for that many seconds of game time, or until the game quits.</summary>
+    public static void Run(float seconds)
+    {
+        for (float t = 0; t < seconds && !Engine.Quit; t += Time.fixedDeltaTime) Engine.Frame();
+    }
+
+    static void Key(string name, float seconds)
+    {
+        if (!Enum.TryParse(name, true, out KeyCode key)) { Console.WriteLine("no key " + name); return; }
+        Input.SetKey(key, true);
+        Engine.Frame();
+        Run(seconds);
+        Input.SetKey(key, false);
+    }
+
+    static void Mouse(Component target, bool down, string message)
+    {
+        Input.SetMouse(0, down);
+        target.SendMessage(message);
+        Engine.Frame();
+    }
+
+    /// <summary>A click on an object: its UI item's press and release, and the mouse messages its scripts take.</summary>
+    static void Click(GameObject g)
+    {
+        var item = g.GetComponent<tk2dUIItem>();
+        if (item != null && tk2dUIManager.Instance != null && !tk2dUIManager.Instance.enabled) { Console.WriteLine("the interface is busy"); return; }
+        Input.SetMouse(0, true);
+        g.SendMessage("OnMouseDown");
+        Engine.Frame();
+        Input.SetMouse(0, false);
+        item?.SimulateClick();
+        if (!g.destroyed) { g.SendMessage("OnMouseUp"); g.SendMessage("OnMouseUpAsButton"); }
+    }
+
+    static void Act(string name, Action<GameObject> action)
+    {
+        var g = Find(name);
+        if (g == null) Console.WriteLine("nothing to press named " + name); else action(g);
+    }
+
+    static void Cell(int col, int row, Action<Token> action)
+    {
+        var board = Board.board;
+        var tab = board && board.Tabs != null && col >= 0 && row >= 0 && col < board.Tabs.GetLength(0) && row < board.Tabs.GetLength(1) ? board.Tabs[col, row] : null;
+        if (tab == null || !tab.Token) Console.WriteLine($"no token at {col} {row}"); else action(tab.Token);
+    }
+
+    /// <summary>The objects a user can see now: those of the top dialog when one is open, else the whole scene.</summary>
+    static IEnumerable<GameObject> Visible()
+    {
+        var top = Utils.ModalDialogs.LastOrDefault(d => d && d.activeInHierarchy);
+        var roots = top != null ? new[] { top } : Engine.SceneObjects.Where(g => g.transform.parent == null && g.activeInHierarchy);
+        return roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+    }
+
+    static bool Clickable(GameObject g) =>
+        g.GetComponent<tk2dUIItem>() != null || g.GetComponents<Collider>().Any(c => c.enabled) && !g.GetComponent<Token>();
+
+    /// <summary>A shown object by name, or by parent/name; a clickable one first.</summary>
+    static GameObject Find(string name)
+    {
+        var parts = name.Split('/');
+        var found = Visible().Where(g => g.name == parts[^1] && (parts.Length == 1 || g.transform.parent != null && g.transform.parent.name == parts[^2])).ToList();
+        return found.FirstOrDefault(Clickable) ?? found.FirstOrDefault();
+    }
+
+    static void Show()
+    {
+        Console.WriteLine("scene: " + Application.loadedLevelName + (Utils.ModalDialogs.Count > 0 ? ", dialog: " + Utils.ModalDialogs.Last().name : ""));
+        var shown = Visible().ToList();
+        foreach (var g in shown)
+        {
+            var text = g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
+                ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null);
+            if (!string.IsNullOrEmpty(text)) Console.WriteLine($"  {g.name}: {text.Replace("\n", " | ")}");
+        }
+        Console.WriteLine("  buttons: " + string.Join(", ", shown.Where(Clickable).Select(g =>
+            g.name + (g.GetComponent<tk2dUIToggleButton>() is tk2dUIToggleButton t && t.IsOn ? "[on]" : "")).Distinct()));
+        var board = Board.board;
+        if (Application.loadedLevelName != "scene1" || !board || board.Tabs == null) return;
+        for (int r = board.Tabs.GetLength(1) - 1; r >= 0; r--)
+        {
+            var line = $"  {r,2} ";
+            for (int c = 0; c < board.Tabs.GetLength(0); c++)
+            {
+                var tab = board.Tabs[c, r];
+                line += tab == null || !tab.Visible ? " #" : !tab.Token ? " ." : tab.Token.Info.TipoToken == TipoToken.Token ? " " + tab.Token.spriteId : " " + tab.Token.Info.TipoToken.ToString()[0];
+            }
+            Console.WriteLine(line);
+        }
+        Console.WriteLine("     " + string.Concat(Enumerable.Range(0, board.Tabs.GetLength(0)).Select(c => " " + c % 10)));
+    }
+}
