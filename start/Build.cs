@@ -21,6 +21,7 @@ static class Build
         { typeof(SpriteFadeInOut), new[] { typeof(tk2dSprite) } },
         { typeof(ScaleUpDown), new[] { typeof(tk2dSprite) } },
         { typeof(TMPro.TextMeshPro), new[] { typeof(MeshRenderer) } },
+        { typeof(PlayerLabel), new[] { typeof(TMPro.TextMeshPro) } },
         { typeof(formGeisha), new[] { typeof(tk2dSprite) } },
         { typeof(formSamurai), new[] { typeof(tk2dSprite) } },
         { typeof(VillageBuilding), new[] { typeof(tk2dSprite), typeof(BoxCollider) } },
@@ -89,7 +90,10 @@ static class Build
             else if (t.IsClass && t.IsSerializable && IsGameType(t) && !typeof(Delegate).IsAssignableFrom(t))
             {
                 if (value == null) f.SetValue(target, value = Activator.CreateInstance(t));
-                Fill(value, owner, depth + 1);
+                // The parts of a dialog's class sit in that dialog, as the editor places them.
+                var dialog = t.GetFields().FirstOrDefault(d => d.FieldType == typeof(GameObject) && IsDialog(d.Name));
+                if (dialog != null && dialog.GetValue(value) == null) dialog.SetValue(value, Obj(dialog.Name, owner, false));
+                Fill(value, dialog != null ? ((GameObject)dialog.GetValue(value)).transform : owner, depth + 1);
             }
         }
     }

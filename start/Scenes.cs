@@ -11,13 +11,14 @@ using static Build;
 
 static class Scenes
 {
+    /// <summary>Builds a scene by name; as in the engine, the case of the name does not matter.</summary>
     public static void Build(string scene)
     {
-        switch (scene)
+        switch (scene.ToLowerInvariant())
         {
-            case "MainMenu": MainMenuScene(); break;
-            case "Intro": IntroScene(); break;
-            case "Village": VillageScene(); break;
+            case "mainmenu": MainMenuScene(); break;
+            case "intro": IntroScene(); break;
+            case "village": VillageScene(); break;
             case "scene1": BoardScene(); break;
             case "credits": CreditsScene(); break;
             case "moregames": Popup<MoreGames>("moregames", "Close", "VisitUs"); break;
@@ -172,16 +173,18 @@ static class Scenes
             group.gameObject.SetActive(group == groups[0]);
         }
         Fill(village);
+        foreach (PlayerLabelInfo info in Enum.GetValues(typeof(PlayerLabelInfo))) Make<PlayerLabel>("label" + info, village.ToolBarUp.transform).Info = info;
         village.Buy.Bt1 = groups[0].Buttons[0]; village.Buy.Bt2 = groups[0].Buttons[1];
         village.Buy.Bt3 = groups[0].Buttons[2]; village.Buy.Bt4 = groups[0].Buttons[3];
         village.Buy.BuyButton.gameObject.SetActive(true);
+        UnityEngine.Object.Destroy(village.Buy.ButtonBuy.gameObject);
         village.Buy.ButtonBuy = village.Buy.BuyButton.uiItem;
         Obj("btClose", village.Buy.formBuy.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = village.Buy.formBuy;
         Obj("btClose", village.Hint.formHint.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = village.Hint.formHint;
         village.AnimationBuilding.AddComponent<tk2dSprite>();
         Obj("particles", village.AnimationBuilding.transform, typeof(ParticleSystem));
         village.AnimationBuilding.SetActive(false);
-        village.UnlockParticleSystem.AddComponent<ParticleSystem>();
+        Add(village.UnlockParticleSystem, typeof(ParticleSystem));
         Engine.MakePrefab(village.UnlockParticleSystem);
         foreach (var dialog in new Component[] { village.formGeisha, village.formSamurai })
             Obj("btClose", dialog.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = dialog.gameObject;
