@@ -116,8 +116,7 @@ static class Program
 
     static void Cell(int col, int row, Action<Token> action)
     {
-        var board = Board.board;
-        var tab = board && board.Tabs != null && col >= 0 && row >= 0 && col < board.Tabs.GetLength(0) && row < board.Tabs.GetLength(1) ? board.Tabs[col, row] : null;
+        var tab = Board.board && Board.board.Tabs != null ? Board.board.BoardTabinColunaLinha(col, row) : null;
         if (tab == null || !tab.Token) Console.WriteLine($"no token at {col} {row}"); else action(tab.Token);
     }
 
@@ -140,6 +139,13 @@ static class Program
         return found.FirstOrDefault(Clickable) ?? found.FirstOrDefault();
     }
 
+    /// <summary>A plain token by its sprite's first letter (red r, blue b, ...); a bomb *, a box X, a rock R.</summary>
+    static char Letter(Token token) => token.Info.TipoToken switch
+    {
+        TipoToken.Bomb => '*', TipoToken.Box => 'X', TipoToken.Rock => 'R',
+        _ => token.GetComponent<tk2dSprite>().spriteName.FirstOrDefault(),
+    };
+
     static void Show()
     {
         Console.WriteLine("scene: " + Application.loadedLevelName + (Utils.ModalDialogs.Count > 0 ? ", dialog: " + Utils.ModalDialogs.Last().name : ""));
@@ -154,13 +160,13 @@ static class Program
             g.name + (g.GetComponent<tk2dUIToggleButton>() is tk2dUIToggleButton t && t.IsOn ? "[on]" : "")).Distinct()));
         var board = Board.board;
         if (Application.loadedLevelName != "scene1" || !board || board.Tabs == null) return;
-        for (int r = board.Tabs.GetLength(1) - 1; r >= 0; r--)
+        for (int r = 0; r < board.Tabs.GetLength(1); r++)
         {
             var line = $"  {r,2} ";
             for (int c = 0; c < board.Tabs.GetLength(0); c++)
             {
                 var tab = board.Tabs[c, r];
-                line += tab == null || !tab.Visible ? " #" : !tab.Token ? " ." : tab.Token.Info.TipoToken == TipoToken.Token ? " " + tab.Token.spriteId : " " + tab.Token.Info.TipoToken.ToString()[0];
+                line += tab == null || !tab.Visible ? " #" : !tab.Token ? " ." : " " + Letter(tab.Token);
             }
             Console.WriteLine(line);
         }
