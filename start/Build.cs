@@ -58,6 +58,7 @@ static class Build
         if (companions.TryGetValue(type, out var with))
             foreach (var t in with) if (g.GetComponent(t) == null) Add(g, t);
         var c = g.GetComponent(type) ?? g.AddComponent(type);
+        if (c is tk2dUIProgressBar bar && bar.clippedSpriteBar == null) bar.clippedSpriteBar = g.GetComponent<tk2dClippedSprite>();
         if (fill) Fill(c, c.transform, 0);
         return c;
     }
@@ -76,7 +77,9 @@ static class Build
             var t = f.FieldType;
             if (leftAlone.Contains(t) || f.Name == "ActiveButton") continue;
             var value = f.GetValue(target);
-            if (t == typeof(GameObject))
+            // The editor saves a public string it never set as empty.
+            if (t == typeof(string)) { if (value == null) f.SetValue(target, ""); }
+            else if (t == typeof(GameObject))
             {
                 if (value == null) f.SetValue(target, Obj(f.Name, owner, !IsDialog(f.Name)));
             }
