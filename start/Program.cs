@@ -1,6 +1,7 @@
 // The start program: the host's part of the engine. It creates Main (kept across scenes), builds
 // each scene the game loads, runs the frames at the fixed step and reads typed commands that press
-// the game's buttons, keys and board cells. The save folder is the first argument, or GAME_SAVE_DIR.
+// the game's buttons, keys and board cells. The save folder is the first argument, or GAME_SAVE_DIR;
+// GAME_SEED, when set, seeds the random source so that a board comes out the same each run.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -16,6 +17,7 @@ static class Program
     {
         var dir = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("GAME_SAVE_DIR");
         if (!string.IsNullOrEmpty(dir)) Application.persistentDataPath = dir;
+        if (int.TryParse(Environment.GetEnvironmentVariable("GAME_SEED"), out var seed)) UnityEngine.Random.InitState(seed);
         Engine.BuildScene = Scenes.Build;
         Scenes.Prefabs();
         Engine.BeginBuild();
@@ -154,7 +156,8 @@ static class Program
         {
             var text = g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
                 ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null);
-            if (!string.IsNullOrEmpty(text)) Console.WriteLine($"  {g.name}: {text.Replace("\n", " | ")}");
+            var name = g.name == "label" && g.transform.parent ? g.transform.parent.name : g.name;
+            if (!string.IsNullOrEmpty(text)) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");
         }
         Console.WriteLine("  buttons: " + string.Join(", ", shown.Where(Clickable).Select(g =>
             g.name + (g.GetComponent<tk2dUIToggleButton>() is tk2dUIToggleButton t && t.IsOn ? "[on]" : "")).Distinct()));

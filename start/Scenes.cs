@@ -256,7 +256,7 @@ static class Scenes
             Fill(power);
         }
         var start = Raw<ChangeMatchMode>("formLevelStart", ui.transform);
-        Group(start.gameObject.AddComponent<tk2dUIToggleButtonGroup>(), null, null, "Swap", "Pop", "Chain");
+        Group(start.gameObject.AddComponent<tk2dUIToggleButtonGroup>(), null, null, "Swap", "Chain", "Pop");
         foreach (var b in start.GetComponent<tk2dUIToggleButtonGroup>().ToggleBtns) b.gameObject.AddComponent<ScaleUpDown>();
         ui.btStartLevel = Make<tk2dUIItem>("btStartLevel", start.transform);
         ui.labelLevelStart = Make<TextMeshPro>("labelLevelStart", start.transform);
