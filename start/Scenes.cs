@@ -43,8 +43,9 @@ static class Scenes
         Button("btAchievements", options.btAchievements.transform, options, "Achievements");
         Button(options.btPrivacy, options, "Privacy");
         Button("btVisitUs", options.transform, options, "VisitUs");
-        Button(options.btCredits.gameObject, main, "");
+        // Credits loads the credits scene and closes the options dialog, which stays on Main.
         options.btCredits.gameObject.AddComponent<LoadLevelIfClicked>().LevelToLoad = "credits";
+        options.btCredits.OnClick += () => Utils.CloseDialog(options.gameObject);
         main.formOptions = options.gameObject;
         options.gameObject.SetActive(false);
         var mode = Raw<formGameMode>("formGameMode", main.transform);
