@@ -66,6 +66,11 @@ public class Main : MonoBehaviour
         File.WriteAllText(SaveFileName, JsonConvert.SerializeObject(SaveData, Formatting.Indented));
     }
 
+    void OnApplicationQuit()
+    {
+        Save();
+    }
+
     public void SetSFXVolume(float volume)
     {
         SaveData.SfxVolume = volume;

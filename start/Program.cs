@@ -34,6 +34,7 @@ static class Program
             try { Execute(line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries)); }
             catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is ArgumentException) { Console.WriteLine("? " + Help); }
         }
+        if (global::Main.main) global::Main.main.SendMessage("OnApplicationQuit");
         Console.WriteLine("bye");
     }
 
@@ -51,9 +52,9 @@ static class Program
             case "click": Act(arg, Click); break;
             case "hover": Act(arg, g => { g.SendMessage("OnMouseEnter"); g.SendMessage("OnMouseOver"); g.GetComponent<tk2dUIItem>()?.SimulateHover(true); }); break;
             case "type":
-                var input = Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<tk2dUITextInput>()).FirstOrDefault(t => t.IsFocus);
-                if (input == null) Console.WriteLine("no text field has the focus"); else input.Type(arg);
+                if (Focused() is tk2dUITextInput input) input.Type(arg); else Console.WriteLine("no text field has the focus");
                 break;
+            case "key" when arg.Equals("backspace", StringComparison.OrdinalIgnoreCase) && Focused() != null: Focused().Type("\b"); break;
             case "key": Key(arg, 0); break;
             case "hold": Key(nums[0], Num(nums[1])); break;
             case "tap": Cell(Int(nums[0]), Int(nums[1]), t => { Mouse(t, true, "OnMouseDown"); Mouse(t, false, "OnMouseUp"); }); break;
@@ -81,6 +82,9 @@ static class Program
         for (float t = 0; t < seconds && !Engine.Quit; t += Time.fixedDeltaTime) Engine.Frame();
     }
 
+    static tk2dUITextInput Focused() =>
+        Engine.SceneObjects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<tk2dUITextInput>()).FirstOrDefault(t => t.IsFocus);
+
     static void Key(string name, float seconds)
     {
         if (!Enum.TryParse(name, true, out KeyCode key)) { Console.WriteLine("no key " + name); return; }
@@ -101,6 +105,7 @@ static class Program
     static void Click(GameObject g)
     {
         var item = g.GetComponent<tk2dUIItem>();
+        if (!Clickable(g)) { Console.WriteLine(g.name + " is off"); return; }
         if (item != null && tk2dUIManager.Instance != null && !tk2dUIManager.Instance.enabled) { Console.WriteLine("the interface is busy"); return; }
         Input.SetMouse(0, true);
         g.SendMessage("OnMouseDown");
@@ -130,8 +135,12 @@ static class Program
         return roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
     }
 
-    static bool Clickable(GameObject g) =>
-        g.GetComponent<tk2dUIItem>() != null || g.GetComponents<Collider>().Any(c => c.enabled) && !g.GetComponent<Token>();
+    static bool Clickable(GameObject g)
+    {
+        var colliders = g.GetComponents<Collider>();
+        if (colliders.Length > 0 && !colliders.Any(c => c.enabled)) return false;
+        return g.GetComponent<tk2dUIItem>() != null || colliders.Length > 0 && !g.GetComponent<Token>();
+    }
 
     /// <summary>A shown object by name, or by parent/name; a clickable one first.</summary>
     static GameObject Find(string name)
@@ -151,7 +160,7 @@ static class Program
     static void Show()
     {
         Console.WriteLine("scene: " + Application.loadedLevelName + (Utils.ModalDialogs.Count > 0 ? ", dialog: " + Utils.ModalDialogs.Last().name : ""));
-        var shown = Visible().ToList();
+        var shown = Visible().Where(g => g.GetComponent<Renderer>() is not Renderer r || r.enabled).ToList();
         foreach (var g in shown)
         {
             var text = g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text

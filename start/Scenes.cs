@@ -74,11 +74,12 @@ static class Scenes
         players.listPlayers = Group(Make<tk2dUIToggleButtonGroup>("listPlayers", players.transform), null, null);
         players.listPlayers.ToggleBtns = Enumerable.Range(1, 4).Select(i =>
             (tk2dUIToggleButton)Add(Obj("Player" + i, players.transform, typeof(TextMeshPro), typeof(BoxCollider)), typeof(tk2dUIToggleButton))).ToArray();
-        var delete = Raw<formDeletePlayer>("dialogDeletePlayer", players.transform);
+        var delete = Raw<formDeletePlayer>("dialogDeletePlayer", menu.transform);
         var deleteOk = Button("btOk", delete.transform, delete, "");
         deleteOk.SendMessageOnReleaseMethodName = "DeletePlayerOk";
         Obj("btCancel", delete.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = delete.gameObject;
         players.dialogDeletePlayer = delete.gameObject;
+        players.deleteplayertext = Make<TextMeshPro>("deleteplayertext", delete.transform);
         Obj("btCancel", players.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = players.gameObject;
         menu.formPlayers = Fill(players).gameObject;
 
