@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class MainMenuTests
@@ -11,5 +12,50 @@ public class MainMenuTests
         Assert.Contains("dialog: formGameMode", output);
         Assert.Equal("Anna1", (string)run.Save["playerList"][0]["Name"]);
         Assert.Equal(0, (int)run.Save["ActivePlayerIndex"]);
+    }
+
+    [Fact]
+    public void BlankOrTakenNameShowsErrorAndAddsNoPlayer()
+    {
+        var run = new GameRun();
+        var output = run.Play("key Return", "wait 1", "show");
+        Assert.Contains("dialog: formError", output);
+        run.Play("type Ann", "key Return", "click btOk", "click btChangePlayer", "wait 1", "click btNew", "wait 1", "key Return", "wait 1", "show");
+        Assert.Contains("dialog: formError", run.Output);
+        Assert.Single(run.Save["playerList"]);
+    }
+
+    [Fact]
+    public void PlayersDialogAddsDeletesAndKeepsPlayers()
+    {
+        var run = new GameRun();
+        run.Play("type Ann", "key Return", "click btOk", "click btChangePlayer", "wait 1", "click btNew", "wait 1",
+            "key Backspace", "key Backspace", "key Backspace", "type Bob", "key Return", "click btOk", "show");
+        Assert.Contains("Welcome, Bob!", run.Output);
+        Assert.Equal(2, run.Save["playerList"].Count());
+        run.Play("click btChangePlayer", "wait 1", "show", "click btDelete", "wait 1", "click btOk", "wait 1", "show", "click btOk", "wait 1", "show");
+        Assert.Contains("buttons: Player1, Player2[on], btCancel, btDelete, btNew, btOk", run.Output);
+        Assert.Contains("buttons: Player1[on], btCancel, btNew, btOk", run.Output);
+        Assert.Contains("Welcome, Ann!", run.Output);
+        Assert.Equal("Ann", (string)Assert.Single(run.Save["playerList"])["Name"]);
+    }
+
+    [Fact]
+    public void OptionsOkKeepsAndCancelPutsBack()
+    {
+        var run = new GameRun();
+        run.Play("type Ann", "key Return", "click btOk", "click btOptions", "wait 1", "click French", "click btOk", "wait 1");
+        Assert.Equal("French", (string)run.Save["GameLanguage"]);
+        run.Play("click btOptions", "wait 1", "click German", "click btCancel", "wait 1", "click btOptions", "wait 1", "show");
+        Assert.Contains("French[on]", run.Output);
+        Assert.Equal("French", (string)run.Save["GameLanguage"]);
+    }
+
+    [Fact]
+    public void EscapeOpensQuitDialogAndOkEnds()
+    {
+        var output = GameRun.WithPlayer().Play("key Escape", "wait 1", "show", "click btOk", "show");
+        Assert.Contains("dialog: formQuitGame", output);
+        Assert.DoesNotContain("> show\nscene", output.Substring(output.IndexOf("click btOk")));
     }
 }
