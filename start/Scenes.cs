@@ -90,6 +90,7 @@ static class Scenes
         var extras = Obj("formExtras", menu.transform);
         foreach (var m in new[] { "Credits", "Privacy", "VisitUs", "Facebook", "Twitter", "CloseExtras" }) Button("bt" + m, extras.transform, menu, m);
         menu.formExtras = extras;
+        extras.transform.Find("btCredits").GetComponent<tk2dUIItem>().OnClick += () => Utils.CloseDialog(extras);
         Button("btExtras", menu.transform, menu, "Extras");
         menu.btRate = Button("btRate", menu.transform, menu, "RateNow").gameObject;
         menu.Black = Make<SpriteFadeInOut>("Black", menu.transform);

@@ -58,4 +58,33 @@ public class MainMenuTests
         Assert.Contains("dialog: formQuitGame", output);
         Assert.DoesNotContain("> show\nscene", output.Substring(output.IndexOf("click btOk")));
     }
+
+    [Fact]
+    public void GameModeOkSavesAndCancelPutsBack()
+    {
+        var run = new GameRun();
+        run.Play("type Ann", "key Return", "click Relaxed", "click btCancel", "wait 1");
+        Assert.Equal(0, (int)run.Save["playerList"][0]["GameMode"]);
+        var saved = new GameRun();
+        saved.Play("type Ann", "key Return", "click Relaxed", "click btOk", "wait 1");
+        Assert.Equal(1, (int)saved.Save["playerList"][0]["GameMode"]);
+    }
+
+    [Fact]
+    public void PlayShowsIntroFirstThenVillage()
+    {
+        var run = new GameRun();
+        Assert.Contains("scene: Intro", run.Play("type Ann", "key Return", "click btOk", "click btPlay", "wait 1", "show", "click btSkip", "wait 2", "show"));
+        Assert.Contains("scene: Village", run.Output);
+        Assert.Contains("scene: Village", run.Play("click btPlay", "wait 2", "show"));
+    }
+
+    [Fact]
+    public void ExtrasOpenAddressAndCreditsGoesBackToMenu()
+    {
+        var output = GameRun.WithPlayer().Play("click btExtras", "wait 1", "click btTwitter", "click btCredits", "wait 2", "show", "key Escape", "wait 2", "show");
+        Assert.Contains("[open url] http", output);
+        Assert.Contains("scene: credits\n", output.Replace("\r", ""));
+        Assert.Contains("scene: MainMenu\n  edWelcome", output.Replace("\r", ""));
+    }
 }
