@@ -29,6 +29,8 @@ public class Loading : MonoBehaviour
         Application.LoadLevel(name);
         yield return null;
         yield return null;
+        // Dialogs of the scene that was left are gone with it.
+        Utils.ModalDialogs.RemoveAll(dialog => !dialog);
         LoadingNow = false;
     }
 }

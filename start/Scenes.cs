@@ -278,7 +278,12 @@ static class Scenes
         Obj("btClose", menu.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = menu.gameObject;
         ui.formMenu = menu.gameObject;
         var help = Raw<formGameHelp>("formGameHelp", ui.transform);
-        help.Pages = Enumerable.Range(1, 3).Select(i => Obj("Page" + i, help.transform)).ToArray();
+        help.Pages = new[] { "helpswapmode", "helpchainmode", "helppopmode" }.Select((term, i) =>
+        {
+            var page = Make<TextMeshPro>("Page" + (i + 1), help.transform);
+            page.text = term;
+            return Add(page.gameObject, typeof(TranslateLabel)).gameObject;
+        }).ToArray();
         foreach (var m in new[] { "Prior", "Next", "Close" }) Button("bt" + m, help.transform, help, m);
         ui.formGameHelp = Fill(help).gameObject;
         foreach (var name in new[] { "formNoMovesLeft", "fornNoMovesLeftNoExtraMoves" })

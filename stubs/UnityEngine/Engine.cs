@@ -162,11 +162,16 @@ namespace UnityEngine
             if ((object)obj == null) return;
             destroys.Add((obj, Time.time + t));
         }
+        static readonly HashSet<MonoBehaviour> leaving = new HashSet<MonoBehaviour>();
         static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
             if (obj is GameObject g)
             {
+                // As in Unity, the whole tree is disabled before any of it is destroyed.
+                if (g.activeInHierarchy)
+                    foreach (var mb in g.GetComponentsInChildren<MonoBehaviour>().Where(m => m.enabled && awoken.Contains(m)).ToList())
+                        if (leaving.Add(mb)) Call(mb, "OnDisable", null);
                 foreach (Transform c in g.transform) DestroyNow(c.gameObject);
                 foreach (var comp in g.components.ToArray()) if (!(comp is Transform)) DestroyNow(comp);
                 g.transform.parent?.children.Remove(g.transform);
@@ -178,7 +183,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb && awoken.Contains(mb))
                 {
-                    if (mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null);
+                    if (mb.enabled && mb.gameObject.activeInHierarchy && !leaving.Remove(mb)) Call(mb, "OnDisable", null);
                     Call(mb, "OnDestroy", null);
                 }
                 c.destroyed = true;
