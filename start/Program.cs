@@ -11,7 +11,7 @@ using UnityEngine;
 
 static class Program
 {
-    const string Help = "commands: show | click <name or parent/name> | hover <name> | type <text> | key <key> | hold <key> <seconds> | tap <col> <row> | drag <col> <row> <col> <row> ... | pinch <in|out> <amount> | swipe <dx> <dy> | wait <seconds> | help | quit";
+    const string Help = "commands: show | click <name or parent/name> | hover <name> | type <text> | slide <slider> <0 to 1> | key <key> | hold <key> <seconds> | tap <col> <row> | drag <col> <row> <col> <row> ... | pinch <in|out> <amount> | swipe <dx> <dy> | wait <seconds> | help | quit";
 
     static void Main(string[] args)
     {
@@ -54,6 +54,7 @@ static class Program
             case "type":
                 if (Focused() is tk2dUITextInput input) input.Type(arg); else Console.WriteLine("no text field has the focus");
                 break;
+            case "slide": Act(nums[0], g => { if (g.GetComponent<tk2dUIScrollbar>() is tk2dUIScrollbar bar) bar.Value = Num(nums[1]); else Console.WriteLine(g.name + " is no slider"); }); break;
             case "key" when arg.Equals("backspace", StringComparison.OrdinalIgnoreCase) && Focused() != null: Focused().Type("\b"); break;
             case "key": Key(arg, 0); break;
             case "hold": Key(nums[0], Num(nums[1])); break;
@@ -164,7 +165,8 @@ static class Program
         foreach (var g in shown)
         {
             var text = g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
-                ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null);
+                ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
+                ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
             var name = g.name == "label" && g.transform.parent ? g.transform.parent.name : g.name;
             if (!string.IsNullOrEmpty(text)) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");
         }

@@ -44,10 +44,11 @@ public class MainMenuTests
     public void OptionsOkKeepsAndCancelPutsBack()
     {
         var run = new GameRun();
-        run.Play("type Ann", "key Return", "click btOk", "click btOptions", "wait 1", "click French", "click cbFullScreen", "click cbShowHelp", "click btOk", "wait 1");
+        run.Play("type Ann", "key Return", "click btOk", "click btOptions", "wait 1", "click French", "click cbFullScreen", "click cbShowHelp", "slide MusicVolume 0.2", "click btOk", "wait 1");
         Assert.Equal("French", (string)run.Save["GameLanguage"]);
         Assert.True((bool)run.Save["FullScreen"]);
         Assert.False((bool)run.Save["ShowHelp"]);
+        Assert.Equal(0.2, (double)run.Save["MusicVolume"], 3);
         run.Play("click btOptions", "wait 1", "click German", "click btCancel", "wait 1", "click btOptions", "wait 1", "show");
         Assert.Contains("French[on]", run.Output);
         Assert.Equal("French", (string)run.Save["GameLanguage"]);
