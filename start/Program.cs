@@ -11,7 +11,7 @@ using UnityEngine;
 
 static class Program
 {
-    const string Help = "commands: show | click <name or parent/name> | hover <name> | type <text> | slide <slider> <0 to 1> | key <key> | hold <key> <seconds> | tap <col> <row> | drag <col> <row> <col> <row> ... | pinch <in|out> <amount> | swipe <dx> <dy> | wait <seconds> | help | quit";
+    const string Help = "commands: show | click [<name or parent/name>] | hover <name> | type <text> | slide <slider> <0 to 1> | key <key> | hold <key> <seconds> | tap <col> <row> | drag <col> <row> <col> <row> ... | pinch <in|out> <amount> | swipe <dx> <dy> | wait <seconds> | help | quit";
 
     static void Main(string[] args)
     {
@@ -49,6 +49,7 @@ static class Program
             case "help": Console.WriteLine(Help); return;
             case "quit": Engine.Quit = true; return;
             case "wait": Run(Num(nums[0])); return;
+            case "click" when arg == "": Input.SetMouse(0, true); Engine.Frame(); Input.SetMouse(0, false); Engine.Frame(); break;
             case "click": Act(arg, Click); break;
             case "hover": Act(arg, g => { g.SendMessage("OnMouseEnter"); g.SendMessage("OnMouseOver"); g.GetComponent<tk2dUIItem>()?.SimulateHover(true); }); break;
             case "type":
