@@ -1,0 +1,30 @@
+using System.Linq;
+using Xunit;
+
+public class VillageTests
+{
+    /// <summary>From the main menu into the village, its opening dialogs closed.</summary>
+    public static readonly string[] ToVillage = new[] { "click btPlay", "wait 2" }
+        .Concat(Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 6).SelectMany(c => c)).ToArray();
+
+    [Fact]
+    public void BuyingSpendsGoldAddsMovesShowsBuildingAndSaves()
+    {
+        var run = GameRun.WithPlayer(gold: 150);
+        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show" }).ToArray());
+        Assert.Contains("buttons: building1, buy2", run.Output);
+        var player = run.Save["playerList"][0];
+        Assert.Equal(50, (int)player["Gold"]);
+        Assert.Equal(1, (int)player["ExtraMoves"]);
+    }
+
+    [Fact]
+    public void ItemThePlayerCannotAffordIsNotBought()
+    {
+        var run = GameRun.WithPlayer(gold: 50);
+        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show" }).ToArray());
+        Assert.Contains("labelGold: 00000050", run.Output);
+        Assert.DoesNotContain("building1", run.Output);
+        Assert.Equal(50, (int)run.Save["playerList"][0]["Gold"]);
+    }
+}
