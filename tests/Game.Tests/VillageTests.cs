@@ -23,7 +23,7 @@ public class VillageTests
     {
         var run = GameRun.WithPlayer(gold: 50);
         run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show" }).ToArray());
-        Assert.Contains("labelGold: 00000050", run.Output);
+        Assert.Contains("PriceLabel: 100\n  UnlockPowerLabel: Katana\n  buttons: btClose\n", run.Output.Replace("\r", ""));
         Assert.DoesNotContain("building1", run.Output);
         Assert.Equal(50, (int)run.Save["playerList"][0]["Gold"]);
     }
