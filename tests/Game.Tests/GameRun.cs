@@ -23,7 +23,7 @@ sealed class GameRun
     public string Play(params string[] commands)
     {
         var dll = Path.Combine(AppContext.BaseDirectory, "Game.dll");
-        var info = new ProcessStartInfo("dotnet", $"\"{dll}\" \"{SaveDir}\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory };
+        var info = new ProcessStartInfo("dotnet", $"\"{dll}\" \"{SaveDir}\"") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory, Environment = { ["GAME_SEED"] = "1" } };
         using var process = Process.Start(info);
         var read = process.StandardOutput.ReadToEndAsync();
         foreach (var command in commands) process.StandardInput.WriteLine(command);

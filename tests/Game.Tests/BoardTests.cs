@@ -1,0 +1,19 @@
+using System.Linq;
+using Xunit;
+
+public class BoardTests
+{
+    [Fact]
+    public void SwapWithoutMatchGoesBackAndMatchCountsTowardTask()
+    {
+        var run = GameRun.WithPlayer();
+        run.Edit(save => save["ShowHelp"] = false);
+        var output = run.Play(BoardMenuTests.ToBoard.Concat(new[] { "drag 1 1 2 1", "wait 2", "show", "drag 3 2 4 2", "wait 3", "show" }).ToArray()).Replace("\r", "");
+        var wrong = output.Substring(output.IndexOf("> drag 1 1"), output.IndexOf("> drag 3 2") - output.IndexOf("> drag 1 1"));
+        Assert.Contains("labelMoviments: 25\n", wrong);
+        Assert.Contains("   1  # r y b r y y b # #", wrong);
+        var right = output.Substring(output.IndexOf("> drag 3 2"));
+        Assert.Contains("labelMoviments: 24\n", right);
+        Assert.Contains("labelProgress: 3/9", right);
+    }
+}
