@@ -16,4 +16,16 @@ public class BoardTests
         Assert.Contains("labelMoviments: 24\n", right);
         Assert.Contains("labelProgress: 3/9", right);
     }
+
+    [Theory]
+    [InlineData("Chain", "drag 1 1 1 2 2 2")]
+    [InlineData("Pop", "tap 1 2")]
+    public void ChainAndPopClearReds(string mode, string gesture)
+    {
+        var run = GameRun.WithPlayer();
+        run.Edit(save => save["ShowHelp"] = false);
+        var output = run.Play(BoardMenuTests.ToBoard.Select(c => c == "click Swap" ? "click " + mode : c).Concat(new[] { gesture, "wait 3", "show" }).ToArray());
+        Assert.Contains("labelProgress: 3/9", output);
+        Assert.Contains("labelMoviments: 24", output);
+    }
 }
