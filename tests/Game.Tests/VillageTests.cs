@@ -27,4 +27,16 @@ public class VillageTests
         Assert.DoesNotContain("building1", run.Output);
         Assert.Equal(50, (int)run.Save["playerList"][0]["Gold"]);
     }
+
+    [Fact]
+    public void PastLevel100PlayOpensLevelSelectWhoseButtonLoadsTheBoard()
+    {
+        var run = GameRun.WithPlayer(level: 101);
+        var close = Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 30).SelectMany(c => c);
+        var output = run.Play(new[] { "click btPlay", "wait 1" }.Concat(close).Concat(new[] { "click btPlay", "wait 2", "click btNext", "show",
+            "click btPrior", "click LevelArt(Clone)", "wait 2", "show" }).ToArray());
+        Assert.Contains("LevelArt(Clone): Level 20", output);
+        Assert.Contains("scene: scene1", output);
+        Assert.Equal(1, (int)run.Save["playerList"][0]["Level"]);
+    }
 }
