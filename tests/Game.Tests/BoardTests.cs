@@ -28,4 +28,15 @@ public class BoardTests
         Assert.Contains("labelProgress: 3/9", output);
         Assert.Contains("labelMoviments: 24", output);
     }
+
+    [Fact]
+    public void RotateLeftTurnsTheBoard()
+    {
+        var run = GameRun.WithPlayer();
+        run.Edit(save => save["ShowHelp"] = false);
+        var output = run.Play(BoardMenuTests.ToBoard.Concat(new[] { "click btRotateLeft", "wait 3", "show" }).ToArray());
+        // The top row r y b r y y b becomes the left column, read from the bottom.
+        Assert.Contains("   2  # b g g b b g r # #", output);
+        Assert.Contains("   8  # r r g y b g g # #", output);
+    }
 }
