@@ -39,4 +39,12 @@ public class VillageTests
         Assert.Contains("scene: scene1", output);
         Assert.Equal(1, (int)run.Save["playerList"][0]["Level"]);
     }
+
+    [Fact]
+    public void GoalsListShowsTheActiveGoal()
+    {
+        var output = GameRun.WithPlayer().Play(ToVillage.Concat(new[] { "click btGoals", "wait 1", "show" }).ToArray());
+        Assert.Contains("dialog: formGoals", output);
+        Assert.Contains("labelObjective: Build building 1", output);
+    }
 }
