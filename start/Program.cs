@@ -56,7 +56,7 @@ static class Program
                 if (Focused() is tk2dUITextInput input) input.Type(arg); else Console.WriteLine("no text field has the focus");
                 break;
             case "slide": Act(nums[0], g => { if (g.GetComponent<tk2dUIScrollbar>() is tk2dUIScrollbar bar) bar.Value = Num(nums[1]); else Console.WriteLine(g.name + " is no slider"); }); break;
-            case "key" when arg.Equals("backspace", StringComparison.OrdinalIgnoreCase) && Focused() != null: Focused().Type("\b"); break;
+            case "key" when arg.Equals("backspace", StringComparison.OrdinalIgnoreCase) && Focused() is tk2dUITextInput field: field.Type("\b"); break;
             case "key": Key(arg, 0); break;
             case "hold": Key(nums[0], Num(nums[1])); break;
             case "tap": Cell(Int(nums[0]), Int(nums[1]), t => { Mouse(t, true, "OnMouseDown"); Mouse(t, false, "OnMouseUp"); }); break;

@@ -183,7 +183,7 @@ namespace UnityEngine
             {
                 if (c is MonoBehaviour mb && awoken.Contains(mb))
                 {
-                    if (mb.enabled && mb.gameObject.activeInHierarchy && !leaving.Remove(mb)) Call(mb, "OnDisable", null);
+                    if (!leaving.Remove(mb) && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable", null);
                     Call(mb, "OnDestroy", null);
                 }
                 c.destroyed = true;

@@ -3,12 +3,18 @@ using Xunit;
 
 public class BoardTests
 {
-    [Fact]
-    public void SwapWithoutMatchGoesBackAndMatchCountsTowardTask()
+    /// <summary>Level 1 in the given match mode, with help off so no help dialog covers the board, then the commands.</summary>
+    static string OnBoard(string mode, params string[] commands)
     {
         var run = GameRun.WithPlayer();
         run.Edit(save => save["ShowHelp"] = false);
-        var output = run.Play(BoardMenuTests.ToBoard.Concat(new[] { "drag 1 1 2 1", "wait 2", "show", "drag 3 2 4 2", "wait 3", "show" }).ToArray()).Replace("\r", "");
+        return run.Play(BoardMenuTests.ToBoard.Select(c => c == "click Swap" ? "click " + mode : c).Concat(commands).ToArray());
+    }
+
+    [Fact]
+    public void SwapWithoutMatchGoesBackAndMatchCountsTowardTask()
+    {
+        var output = OnBoard("Swap", "drag 1 1 2 1", "wait 2", "show", "drag 3 2 4 2", "wait 3", "show").Replace("\r", "");
         var wrong = output.Substring(output.IndexOf("> drag 1 1"), output.IndexOf("> drag 3 2") - output.IndexOf("> drag 1 1"));
         Assert.Contains("labelMoviments: 25\n", wrong);
         Assert.Contains("   1  # r y b r y y b # #", wrong);
@@ -22,9 +28,7 @@ public class BoardTests
     [InlineData("Pop", "tap 1 2")]
     public void ChainAndPopClearReds(string mode, string gesture)
     {
-        var run = GameRun.WithPlayer();
-        run.Edit(save => save["ShowHelp"] = false);
-        var output = run.Play(BoardMenuTests.ToBoard.Select(c => c == "click Swap" ? "click " + mode : c).Concat(new[] { gesture, "wait 3", "show" }).ToArray());
+        var output = OnBoard(mode, gesture, "wait 3", "show");
         Assert.Contains("labelProgress: 3/9", output);
         Assert.Contains("labelMoviments: 24", output);
     }
@@ -32,9 +36,7 @@ public class BoardTests
     [Fact]
     public void RotateLeftTurnsTheBoard()
     {
-        var run = GameRun.WithPlayer();
-        run.Edit(save => save["ShowHelp"] = false);
-        var output = run.Play(BoardMenuTests.ToBoard.Concat(new[] { "click btRotateLeft", "wait 3", "show" }).ToArray());
+        var output = OnBoard("Swap", "click btRotateLeft", "wait 3", "show");
         // The top row r y b r y y b becomes the left column, read from the bottom.
         Assert.Contains("   2  # b g g b b g r # #", output);
         Assert.Contains("   8  # r r g y b g g # #", output);
