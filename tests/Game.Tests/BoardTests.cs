@@ -4,9 +4,10 @@ using Xunit;
 public class BoardTests
 {
     /// <summary>Level 1 in the given match mode, with help off so no help dialog covers the board, then the commands.</summary>
-    static string OnBoard(string mode, params string[] commands)
+    static string OnBoard(string mode, params string[] commands) => OnBoard(GameRun.WithPlayer(), mode, commands);
+
+    static string OnBoard(GameRun run, string mode, params string[] commands)
     {
-        var run = GameRun.WithPlayer();
         run.Edit(save => save["ShowHelp"] = false);
         return run.Play(BoardMenuTests.ToBoard.Select(c => c == "click Swap" ? "click " + mode : c).Concat(commands).ToArray());
     }
@@ -33,12 +34,36 @@ public class BoardTests
         Assert.Contains("labelMoviments: 24", output);
     }
 
-    [Fact]
-    public void RotateLeftTurnsTheBoard()
+    [Theory]
+    [InlineData("btRotateLeft", "   2  # b g g b b g r # #", "   8  # r r g y b g g # #")]
+    [InlineData("btRotateRight", "   1  # # g g b y g r r #", "   7  # # r g b b g g b #")]
+    public void RotateTurnsTheBoardEachWay(string button, string firstRow, string lastRow)
     {
-        var output = OnBoard("Swap", "click btRotateLeft", "wait 3", "show");
-        // The top row r y b r y y b becomes the left column, read from the bottom.
-        Assert.Contains("   2  # b g g b b g r # #", output);
-        Assert.Contains("   8  # r r g y b g g # #", output);
+        // The top row r y b r y y b becomes the left column read upward, or the right column read downward.
+        var output = OnBoard("Swap", "click " + button, "wait 3", "show");
+        Assert.Contains(firstRow, output);
+        Assert.Contains(lastRow, output);
+    }
+
+    [Fact]
+    public void MatchingAllTaskTokensCompletesTheLevelAndContinueLoadsTheNext()
+    {
+        var run = GameRun.WithPlayer();
+        var taps = new[] { "1 1", "5 3", "4 1", "6 3", "4 1" }.SelectMany(t => new[] { "tap " + t, "wait 3" });
+        var output = OnBoard(run, "Pop", taps.Concat(new[] { "wait 6", "show", "click btContinue", "wait 3", "show" }).ToArray());
+        Assert.Contains("dialog: formLevelCompleted\n  lbMovements: 5\n  lbMovementsRemain: 20\n  lbScore: 130", output.Replace("\r", ""));
+        Assert.Contains("labelLevelStart: Level 2", output);
+        Assert.Equal(2, (int)run.Save["playerList"][0]["Level"]);
+        Assert.True((bool)run.Save["Statistics"]["PopMode"]);
+    }
+
+    [Fact]
+    public void CompletedLevelCountsGoldTilesIntoThePlayersGold()
+    {
+        var run = GameRun.WithPlayer(level: 2);
+        var output = OnBoard(run, "Pop", "click btSkip", "wait 9", "show", "click btVillage", "wait 3", "show");
+        Assert.Contains("lbGoldTile: 6\n  lbTotalGold: 300\n  lbPercenteCompleted: 2%", output.Replace("\r", ""));
+        Assert.Contains("scene: Village", output);
+        Assert.Equal(300, (int)run.Save["playerList"][0]["Gold"]);
     }
 }
