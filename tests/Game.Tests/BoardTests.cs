@@ -82,4 +82,42 @@ public class BoardTests
         Assert.Contains("labelLevelStart: Level 4", output);
         Assert.Equal(1, (int)run.Save["playerList"][0]["ExtraMoves"]);
     }
+
+    [Theory]
+    [InlineData("Swap", "wait 11", "hint: Right from 1 3")]
+    [InlineData("Pop", "hold h 0.2", "hint: 1 1, 1 2, 2 2")]
+    public void HintShowsAfterTenSecondsOrWhileHIsHeld(string mode, string command, string hint)
+    {
+        var output = OnBoard(mode, "show", command, "show");
+        Assert.DoesNotContain("hint:", output.Substring(0, output.LastIndexOf("> show")));
+        Assert.Contains(hint, output.Substring(output.LastIndexOf("> show")));
+    }
+
+    [Fact]
+    public void ShuffleUnlocksAfterSeventySecondsAndMixesTheTokens()
+    {
+        var output = OnBoard("Pop", "click btShuffle", "wait 71", "click btShuffle", "wait 3", "show");
+        Assert.Contains("btShuffle is off", output);
+        Assert.Contains("   1  # b b r b y y g # #", output);
+        Assert.DoesNotContain("btShuffle", output.Substring(output.LastIndexOf("buttons:")));
+    }
+
+    [Fact]
+    public void RelaxedModeHidesTheMovesAndSaysSoWhenCompleted()
+    {
+        var run = GameRun.WithPlayer();
+        run.Edit(save => save["playerList"][0]["GameMode"] = 1);
+        var output = OnBoard(run, "Pop", "show", "click btSkip", "wait 9", "show");
+        Assert.DoesNotContain("labelMoviments", output);
+        Assert.Contains("lbMovementsRemain: Relaxed", output);
+    }
+
+    [Fact]
+    public void PinchZoomsAndSwipePansTheBoardCamera()
+    {
+        var output = OnBoard("Pop", "pinch out 400", "swipe 1 0", "show", "pinch in 600", "wait 3", "show").Replace("\r", "");
+        Assert.Contains("camera: zoom 1.8 at -20 0\n", output);
+        // Zoomed back past the least zoom, it eases back to 1 and drifts home.
+        Assert.Contains("camera: zoom 1 at 0 0\n", output.Replace("-0", "0"));
+    }
 }
