@@ -186,6 +186,9 @@ static class Program
             Console.WriteLine(line);
         }
         Console.WriteLine("     " + string.Concat(Enumerable.Range(0, board.Tabs.GetLength(0)).Select(c => " " + c % 10)));
+        var cells = board.Tabs.Cast<BoardTab>().Where(t => t && t.Visible).SelectMany(t => new[] { t.Token ? t.Token.PresoPattern : "", t.Wood ? "wood" : "",
+            t.MetalTile > 0 ? "metal" + t.MetalTile : "", t.GoldTile > 0 ? "gold" : "" }.Where(k => k != "").Select(k => $"{k} {t.Coluna} {t.Linha}")).ToList();
+        if (cells.Count > 0) Console.WriteLine("  cells: " + string.Join(", ", cells));
         var camera = board.BoardCamera.GetComponent<tk2dCamera>();
         Console.WriteLine(FormattableString.Invariant($"  camera: zoom {camera.ZoomFactor:0.##} at {camera.transform.position.x:0} {camera.transform.position.y:0}"));
         // A hint is an arrow from a token in swap mode, and the tokens of a group shaking in chain and pop modes.

@@ -3,9 +3,9 @@ using Xunit;
 
 public class BoardMenuTests
 {
-    /// <summary>From the main menu into level 1 in swap mode, its help video closed.</summary>
+    /// <summary>From the main menu into the level in swap mode, the village's goal dialogs and the help video closed.</summary>
     public static readonly string[] ToBoard = new[] { "click btPlay", "wait 1" }
-        .Concat(Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 5).SelectMany(c => c))
+        .Concat(Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 12).SelectMany(c => c))
         .Concat(new[] { "click btPlay", "wait 2", "click Swap", "click btStartLevel", "wait 2", "click formHelpMatchMode", "wait 1" }).ToArray();
 
     [Fact]

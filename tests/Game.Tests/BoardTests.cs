@@ -120,4 +120,27 @@ public class BoardTests
         // Zoomed back past the least zoom, it eases back to 1 and drifts home.
         Assert.Contains("camera: zoom 1 at 0 0\n", output.Replace("-0", "0"));
     }
+
+    [Theory]
+    [InlineData(2, "drag 4 6 4 7", "labelProgress: 3/6")]
+    [InlineData(3, "drag 3 3 3 4", "labelProgress: 1/4")]
+    [InlineData(4, "drag 4 5 5 5,drag 2 4 3 4,drag 2 6 3 6", "labelProgress: 2/3")]
+    [InlineData(5, "drag 2 6 3 6", "labelProgress: 1/5")]
+    [InlineData(6, "drag 3 2 3 3,drag 3 5 4 5,drag 5 3 6 3", "cells: chain1 3 4, chain2 4 4, chain2 5 4, chain1 6 4")]
+    [InlineData(7, "drag 4 7 5 7", "labelProgress: 3/6")]
+    [InlineData(8, "drag 5 5 5 6,drag 4 6 4 7", "labelProgress: 1/5")]
+    public void MatchesBesideOrOnACellBreakItForItsTask(int level, string swaps, string after)
+    {
+        var output = OnBoard(GameRun.WithPlayer(level: level), "Swap", swaps.Split(',').SelectMany(d => new[] { d, "wait 3" }).Append("show").ToArray());
+        Assert.Contains(after, output);
+    }
+
+    [Fact]
+    public void LongChainMakesABombThatASecondTapExplodes()
+    {
+        var output = OnBoard("Chain", "drag 1 1 1 2 2 2", "wait 3", "drag 5 3 5 4 6 4 7 4 7 5 6 5 5 5", "wait 3", "show", "tap 5 5", "tap 5 5", "wait 3", "show");
+        var made = output.Substring(output.IndexOf("> show"), output.LastIndexOf("> show") - output.IndexOf("> show"));
+        Assert.Contains("   5  # b r b r * r g # #", made);
+        Assert.Contains("labelProgress: 6/9", output.Substring(output.LastIndexOf("> show")));
+    }
 }
