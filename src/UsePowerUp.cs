@@ -155,7 +155,7 @@ public class UsePowerUp : MonoBehaviour
     {
         Main.main.player.Powers.KunaiPower = 0;
         SoundManager.PlaySFX(SoundManager.Load("sfx-powerup-bow-and_arrow"));
-        Main.main.player.Powers.ShurikenPower = 0;
+        Main.main.player.Powers.KunaiPower = 0;
         GetComponent<Renderer>().enabled = false;
         PoolManager.Pools["BoardItems"].Spawn("Power_Kunai_Left", Match3Board.Board.board.TokenEmFoco.transform.position, Quaternion.identity);
         PoolManager.Pools["BoardItems"].Spawn("Power_Kunai_Right", Match3Board.Board.board.TokenEmFoco.transform.position, Quaternion.identity);

@@ -251,12 +251,12 @@ static class Scenes
             var use = Raw<UsePowerUp>("Use" + type, power.transform);
             use.gameObject.AddComponent<tk2dSprite>();
             use.gameObject.AddComponent<ScaleUpDown>();
-            Obj("Colisao", use.transform, typeof(BoxCollider));
-            var press = use.gameObject.AddComponent<tk2dUIItem>();
-            press.sendMessageTarget = use.gameObject;
-            press.SendMessageOnReleaseMethodName = "SelecionaDeselecionaPoder";
+            Obj("Colisao", use.transform);
+            use.buttonPower = use.gameObject.AddComponent<tk2dUIItem>();
             power.UsePowerUp = Fill(use);
             Fill(power);
+            // The button shows once its power is ready.
+            use.gameObject.SetActive(false);
         }
         var start = Raw<ChangeMatchMode>("formLevelStart", ui.transform);
         Group(start.gameObject.AddComponent<tk2dUIToggleButtonGroup>(), null, null, "Swap", "Chain", "Pop");
@@ -314,11 +314,14 @@ static class Scenes
         Prefab("Tab", typeof(BoardTab), typeof(tk2dSprite));
         var token = Prefab("Token", typeof(tk2dSprite), typeof(ScaleUpDown), typeof(TokenSelecionadoEffect), typeof(BoxCollider), typeof(Token));
         Obj("BombGlow", token.transform, typeof(tk2dSprite)).SetActive(false);
+        // A token's collider nearly fills its 70-unit tab, so a kunai flying along a row meets each token of that row.
+        token.GetComponent<BoxCollider>().size = new Vector3(60, 60, 1);
         Prefab("prefab_score", typeof(ScoreEffect));
         Prefab("prefab_coin", typeof(ParticleSystem), typeof(Gold));
         Prefab("SpecialTokenFound", typeof(tk2dSprite), typeof(SpecialTokenFound));
         Prefab("FallSprite", typeof(tk2dSprite), typeof(FallSprite));
-        Prefab("TokenMatchFillPower", typeof(ParticleSystem), typeof(TokenMatchFillPower));
+        // Its particles flow until it reaches its power, which stops them.
+        Prefab("TokenMatchFillPower", typeof(ParticleSystem), typeof(TokenMatchFillPower)).GetComponent<ParticleSystem>().loop = true;
         Prefab("TokenMatchEffect", typeof(ParticleSystem), typeof(TokenMatchScript));
         Prefab("Power_Kunai_Left", typeof(tk2dSprite), typeof(BoxCollider), typeof(Power_Kunai)).GetComponent<Power_Kunai>().Direction = Power_Kunai_Direction.Esquerda;
         Prefab("Power_Kunai_Right", typeof(tk2dSprite), typeof(BoxCollider), typeof(Power_Kunai)).GetComponent<Power_Kunai>().Direction = Power_Kunai_Direction.Direita;

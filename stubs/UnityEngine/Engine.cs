@@ -37,6 +37,12 @@ namespace UnityEngine
             var list = newObjects.Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.GetComponentsInChildren<MonoBehaviour>()).Distinct().ToList();
             foreach (var mb in list) if (awoken.Add(mb)) Call(mb, "Awake", null);
             foreach (var mb in list) if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable", null);
+            foreach (var g in newObjects.Where(g => !g.destroyed && g.activeInHierarchy)) PlayOnAwake(g);
+        }
+        /// <summary>A particle system set to play on awake starts each time its object becomes active.</summary>
+        static void PlayOnAwake(GameObject g)
+        {
+            foreach (var p in g.GetComponentsInChildren<ParticleSystem>()) if (p.playOnAwake) p.Play();
         }
         /// <summary>Takes a built object out of the scene: it becomes a prefab that Instantiate copies.</summary>
         public static void MakePrefab(GameObject g)
@@ -63,6 +69,7 @@ namespace UnityEngine
             if (building > 0) return;
             var mbs = new List<MonoBehaviour>();
             Gather(g, mbs, true);
+            if (nowActive) PlayOnAwake(g);
             foreach (var mb in mbs)
             {
                 if (mb.destroyed) continue;
@@ -220,7 +227,8 @@ namespace UnityEngine
             {
                 if (Time.time + 1e-4f < inv.time || !invokes.Contains(inv)) continue;
                 if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
-                if (!inv.owner.destroyed && inv.owner.gameObject.activeInHierarchy) Call(inv.owner, inv.method, null);
+                // As in Unity, a pending Invoke still runs while its object is inactive.
+                if (!inv.owner.destroyed) Call(inv.owner, inv.method, null);
             }
             OnFrame?.Invoke();
             foreach (var mb in live)

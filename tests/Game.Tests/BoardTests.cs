@@ -4,9 +4,9 @@ using Xunit;
 public class BoardTests
 {
     /// <summary>Level 1 in the given match mode, with help off so no help dialog covers the board, then the commands.</summary>
-    static string OnBoard(string mode, params string[] commands) => OnBoard(GameRun.WithPlayer(), mode, commands);
+    internal static string OnBoard(string mode, params string[] commands) => OnBoard(GameRun.WithPlayer(), mode, commands);
 
-    static string OnBoard(GameRun run, string mode, params string[] commands)
+    internal static string OnBoard(GameRun run, string mode, params string[] commands)
     {
         run.Edit(save => save["ShowHelp"] = false);
         return run.Play(BoardMenuTests.ToBoard.Select(c => c == "click Swap" ? "click " + mode : c).Concat(commands).ToArray());

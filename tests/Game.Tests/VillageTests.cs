@@ -11,11 +11,14 @@ public class VillageTests
     public void BuyingSpendsGoldAddsMovesShowsBuildingAndSaves()
     {
         var run = GameRun.WithPlayer(gold: 150);
-        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show" }).ToArray());
+        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show", "wait 3", "show", "click btClose", "wait 2" }).ToArray());
         Assert.Contains("buttons: building1, buy2", run.Output);
+        // Its goal is met; once that hint is closed, the power the item names unlocks.
+        Assert.Contains("hintTitle: Goal completed!", run.Output);
         var player = run.Save["playerList"][0];
         Assert.Equal(50, (int)player["Gold"]);
         Assert.Equal(1, (int)player["ExtraMoves"]);
+        Assert.True((bool)player["Powers"]["KatanaUnlocked"]);
     }
 
     [Fact]
