@@ -169,7 +169,8 @@ static class Program
                 ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
                 ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
             var name = g.name == "label" && g.transform.parent ? g.transform.parent.name : g.name;
-            if (!string.IsNullOrEmpty(text)) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");
+            // A text scaled to nothing is not seen.
+            if (!string.IsNullOrEmpty(text) && g.transform.localScale != Vector3.zero) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");
         }
         Console.WriteLine("  buttons: " + string.Join(", ", shown.Where(Clickable).Select(g =>
             g.name + (g.GetComponent<tk2dUIToggleButton>() is tk2dUIToggleButton t && t.IsOn ? "[on]" : "")).Distinct()));

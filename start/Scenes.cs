@@ -206,6 +206,13 @@ static class Scenes
         Button("btNext", select.transform, select, "Next");
         Button("btPrior", select.transform, select, "Prior");
         Obj("btClose", select.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = select.gameObject;
+        // Each ending caption is a translated text, as the other captions are.
+        foreach (var field in typeof(VillageEnding).GetFields().Where(f => f.Name.StartsWith("labelEnding")))
+        {
+            var caption = (GameObject)field.GetValue(village.Ending);
+            caption.AddComponent<TextMeshPro>().text = "ending" + field.Name.Substring("labelEnding".Length);
+            caption.AddComponent<TranslateLabel>();
+        }
         Button("btNext", village.Ending.Ending.transform, village, "NextEnding");
         Button("btMainMenu", village.Ending.Ending.transform, village, "MainMenu");
     }

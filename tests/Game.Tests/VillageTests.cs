@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class VillageTests
@@ -49,5 +50,50 @@ public class VillageTests
         var output = GameRun.WithPlayer().Play(ToVillage.Concat(new[] { "click btGoals", "wait 1", "show" }).ToArray());
         Assert.Contains("dialog: formGoals", output);
         Assert.Contains("labelObjective: Build building 1", output);
+    }
+
+    [Fact]
+    public void BuyingTheLastItemOfAGroupShowsItsMessageAndTheNextGroup()
+    {
+        var run = GameRun.WithPlayer(gold: 400);
+        run.Edit(save => save["playerList"][0]["VillageSaveList"] = JArray.FromObject(new[] { 1, 2, 3 }.Select(n => new { Objeto = "building" + n, Visible = true })));
+        var close = Enumerable.Repeat(new[] { "wait 3", "show", "click btClose" }, 6).SelectMany(c => c);
+        var output = run.Play(ToVillage.Concat(new[] { "click buy4", "wait 1", "click BuyButton" }).Concat(close).Append("show").ToArray());
+        Assert.Contains("TextLabel: Group 1 is complete: new buildings can be bought.", output);
+        Assert.Contains("building4, buy5, buy6, buy7, buy8,", output.Substring(output.LastIndexOf("buttons:")));
+        Assert.True((bool)run.Save["playerList"][0]["Messages"]["Group1Completed"]);
+    }
+
+    [Fact]
+    public void EndingPlaysOnceWhenPastLevel100WithEveryGroupBuilt()
+    {
+        var run = GameRun.WithPlayer(level: 101);
+        run.Edit(save =>
+        {
+            var player = save["playerList"][0];
+            player["VillageSaveList"] = JArray.FromObject(Enumerable.Range(1, 20).Select(n => new { Objeto = "building" + n, Visible = true }));
+            var messages = player["Messages"];
+            messages["Welcome"] = 4;
+            messages["FirstBuilding"] = true;
+            foreach (var group in Enumerable.Range(1, 5)) messages["Group" + group + "Completed"] = true;
+            foreach (var goal in messages["Goals"]) goal["DialogDisplayed"] = goal["ObjectiveCompleted"] = true;
+        });
+        var output = run.Play(new[] { "click btPlay", "wait 4", "show" }.Concat(Enumerable.Repeat(new[] { "click btNext", "wait 1" }, 5).SelectMany(c => c))
+            .Concat(new[] { "show", "click Ending/btMainMenu", "wait 2", "show" }).ToArray());
+        Assert.Contains("labelEnding1: The village is complete.", output);
+        Assert.Contains("labelEnding6: Thank you for playing!", output);
+        Assert.Contains("scene: mainmenu", output);
+        Assert.True((bool)run.Save["playerList"][0]["Messages"]["Ending"]);
+        Assert.DoesNotContain("labelEnding", run.Play("click btPlay", "wait 4", "show"));
+    }
+
+    [Fact]
+    public void ClickingABuildingShowsItsHintAndEscapeGoesToTheMainMenu()
+    {
+        var run = GameRun.WithPlayer();
+        run.Edit(save => save["playerList"][0]["VillageSaveList"] = JArray.FromObject(new[] { new { Objeto = "building1", Visible = true } }));
+        var output = run.Play(ToVillage.Concat(new[] { "wait 3", "click btClose", "click building1", "wait 1", "show", "click btClose", "key Escape", "wait 2", "show" }).ToArray());
+        Assert.Contains("dialog: formHint\n  hintDescription: Building 1 of the village.\n  hintTitle: Building 1", output.Replace("\r", ""));
+        Assert.Contains("scene: mainmenu", output);
     }
 }
