@@ -14,6 +14,7 @@ public class VillageTests
         var run = GameRun.WithPlayer(gold: 150);
         run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show", "wait 3", "show", "click btClose", "wait 2" }).ToArray());
         Assert.Contains("buttons: building1, buy2", run.Output);
+        Assert.Contains("labelExtraMoves: 1\n  labelScore: 0\n  labelGold: 00000050", run.Output.Replace("\r", ""));
         // Its goal is met; once that hint is closed, the power the item names unlocks.
         Assert.Contains("hintTitle: Goal completed!", run.Output);
         var player = run.Save["playerList"][0];
