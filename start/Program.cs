@@ -134,7 +134,9 @@ static class Program
     {
         var top = Utils.ModalDialogs.LastOrDefault(d => d && d.activeInHierarchy);
         var roots = top != null ? new[] { top } : Engine.SceneObjects.Where(g => g.transform.parent == null && g.activeInHierarchy);
-        return roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject);
+        // What a tween has moved past the screen's edge (the village toolbar that H slides away) is not seen.
+        return roots.SelectMany(r => r.GetComponentsInChildren<Transform>()).Select(t => t.gameObject)
+            .Where(g => Math.Abs(g.transform.position.x) <= Screen.width / 2f && Math.Abs(g.transform.position.y) <= Screen.height / 2f);
     }
 
     static bool Clickable(GameObject g)

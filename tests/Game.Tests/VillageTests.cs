@@ -89,12 +89,16 @@ public class VillageTests
     }
 
     [Fact]
-    public void ClickingABuildingShowsItsHintAndEscapeGoesToTheMainMenu()
+    public void ClickingABuildingShowsItsHintHAndSSlideThePlayBarAndEscapeGoesToTheMainMenu()
     {
         var run = GameRun.WithPlayer();
         run.Edit(save => save["playerList"][0]["VillageSaveList"] = JArray.FromObject(new[] { new { Objeto = "building1", Visible = true } }));
-        var output = run.Play(ToVillage.Concat(new[] { "wait 3", "click btClose", "click building1", "wait 1", "show", "click btClose", "key Escape", "wait 2", "show" }).ToArray());
+        var output = run.Play(ToVillage.Concat(new[] { "wait 3", "click btClose", "click building1", "wait 1", "show", "click btClose",
+            "key H", "wait 1", "show", "key S", "wait 1", "show", "key Escape", "wait 2", "show" }).ToArray());
         Assert.Contains("dialog: formHint\n  hintDescription: Building 1 of the village.\n  hintTitle: Building 1", output.Replace("\r", ""));
+        var hidden = output.Substring(output.IndexOf("> key H"), output.IndexOf("> key S") - output.IndexOf("> key H"));
+        Assert.DoesNotContain("btPlay", hidden);
+        Assert.Contains("btPlay, btMainMenu, btGoals", output.Substring(output.IndexOf("> key S")));
         Assert.Contains("scene: mainmenu", output);
     }
 }
