@@ -196,11 +196,14 @@ static class Program
         Console.WriteLine(FormattableString.Invariant($"  camera: zoom {camera.ZoomFactor:0.##} at {camera.transform.position.x:0} {camera.transform.position.y:0}"));
         // A hint is an arrow from a token in swap mode, and the tokens of a group shaking in chain and pop modes.
         var arrow = LevelInterface.instance ? LevelInterface.instance.HintArrow : null;
-        // The arrow bobs 50 units along its heading from the token, so the token is the nearest to the middle of the bob, 25 units back.
-        var angle = arrow ? arrow.transform.localEulerAngles.z * Mathf.PI / 180 : 0;
-        var back = arrow ? arrow.transform.position - 25 * new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0) : Vector3.zero;
-        var from = arrow && arrow.gameObject.activeInHierarchy ? Token.TokenList.Where(t => t && t.Anexasdoem).OrderBy(t => Vector3.Distance(t.transform.position, back)).FirstOrDefault() : null;
-        if (from) Console.WriteLine($"  hint: {arrow.Direction} from {from.Anexasdoem.Coluna} {from.Anexasdoem.Linha}");
+        if (arrow && arrow.gameObject.activeInHierarchy)
+        {
+            // The arrow bobs 50 units along its heading from the token, so the token is the nearest to the middle of the bob, 25 units back.
+            var angle = arrow.transform.localEulerAngles.z * Mathf.PI / 180;
+            var back = arrow.transform.position - 25 * new Vector3(Mathf.Cos(angle), Mathf.Sin(angle), 0);
+            var from = Token.TokenList.Where(t => t && t.Anexasdoem).OrderBy(t => Vector3.Distance(t.transform.position, back)).FirstOrDefault();
+            if (from) Console.WriteLine($"  hint: {arrow.Direction} from {from.Anexasdoem.Coluna} {from.Anexasdoem.Linha}");
+        }
         var shaking = Token.TokenList.Where(t => t && t.Anexasdoem && LeanTween.isTweening(t.gameObject)).Select(t => $"{t.Anexasdoem.Coluna} {t.Anexasdoem.Linha}").ToList();
         if (shaking.Count > 0) Console.WriteLine("  hint: " + string.Join(", ", shaking));
     }
