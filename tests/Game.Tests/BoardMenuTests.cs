@@ -15,7 +15,7 @@ public class BoardMenuTests
             "click btPrior", "show", "click btClose", "wait 1", "click btVillage", "wait 2", "show" }).ToArray());
         Assert.Contains("Page3: ", output);
         Assert.Contains("Page2: ", output.Substring(output.IndexOf("click btPrior")));
-        Assert.Contains("scene: Village\n", output.Replace("\r", ""));
+        Assert.Contains("scene: Village\n", output);
         Assert.DoesNotContain("Exception", output);
     }
 }

@@ -15,7 +15,7 @@ public class BoardTests
     [Fact]
     public void SwapWithoutMatchGoesBackAndMatchCountsTowardTask()
     {
-        var output = OnBoard("Swap", "drag 1 1 2 1", "wait 2", "show", "drag 3 2 4 2", "wait 3", "show").Replace("\r", "");
+        var output = OnBoard("Swap", "drag 1 1 2 1", "wait 2", "show", "drag 3 2 4 2", "wait 3", "show");
         var wrong = output.Substring(output.IndexOf("> drag 1 1"), output.IndexOf("> drag 3 2") - output.IndexOf("> drag 1 1"));
         Assert.Contains("labelMoviments: 25\n", wrong);
         Assert.Contains("   1  # r y b r y y b # #", wrong);
@@ -51,7 +51,7 @@ public class BoardTests
         var run = GameRun.WithPlayer();
         var taps = new[] { "1 1", "5 3", "4 1", "6 3", "4 1" }.SelectMany(t => new[] { "tap " + t, "wait 3" });
         var output = OnBoard(run, "Pop", taps.Concat(new[] { "wait 6", "show", "click btContinue", "wait 3", "show" }).ToArray());
-        Assert.Contains("dialog: formLevelCompleted\n  lbMovements: 5\n  lbMovementsRemain: 20\n  lbScore: 130", output.Replace("\r", ""));
+        Assert.Contains("dialog: formLevelCompleted\n  lbMovements: 5\n  lbMovementsRemain: 20\n  lbScore: 130", output);
         Assert.Contains("labelLevelStart: Level 2", output);
         Assert.Equal(2, (int)run.Save["playerList"][0]["Level"]);
         Assert.True((bool)run.Save["Statistics"]["PopMode"]);
@@ -62,7 +62,7 @@ public class BoardTests
     {
         var run = GameRun.WithPlayer(level: 2);
         var output = OnBoard(run, "Pop", "click btSkip", "wait 9", "show", "click btVillage", "wait 3", "show");
-        Assert.Contains("lbGoldTile: 6\n  lbTotalGold: 300\n  lbPercenteCompleted: 2%", output.Replace("\r", ""));
+        Assert.Contains("lbGoldTile: 6\n  lbTotalGold: 300\n  lbPercenteCompleted: 2%", output);
         Assert.Contains("scene: Village", output);
         Assert.Equal(300, (int)run.Save["playerList"][0]["Gold"]);
     }
@@ -75,9 +75,9 @@ public class BoardTests
         // Twenty-five swaps that each match, none of them next to a rock.
         var swaps = "3 2 4 2,4 2 4 3,3 1 4 1,3 3 4 3,1 1 2 1,4 1 4 2,1 1 2 1,3 2 4 2,4 5 4 6,5 1 6 1,6 1 6 2,5 3 5 4,5 4 6 4,4 1 4 2,4 1 4 2,6 1 7 1,3 1 3 2,5 3 6 3,5 1 5 2,5 2 5 3,7 1 7 2,7 1 7 2,4 1 5 1,6 1 6 2,4 2 4 3".Split(',').SelectMany(d => new[] { "drag " + d, "wait 3" });
         var output = OnBoard(run, "Swap", swaps.Concat(new[] { "show", "click btBuy5Hints", "wait 1", "show", "click btMenu", "wait 1", "click btRestart", "wait 3", "show" }).ToArray());
-        Assert.Contains("dialog: formNoMovesLeft\n  labelNoMovesLeft: You are out of moves. You have 6 extra moves: use 5 of them?", output.Replace("\r", ""));
+        Assert.Contains("dialog: formNoMovesLeft\n  labelNoMovesLeft: You are out of moves. You have 6 extra moves: use 5 of them?", output);
         var bought = output.Substring(output.IndexOf("> click btBuy5Hints"));
-        Assert.Contains("labelMoviments: 5\n", bought.Replace("\r", ""));
+        Assert.Contains("labelMoviments: 5\n", bought);
         Assert.Contains("labelExtraMoves: +5 extra moves", bought);
         Assert.Contains("labelLevelStart: Level 4", output);
         Assert.Equal(1, (int)run.Save["playerList"][0]["ExtraMoves"]);
@@ -115,7 +115,7 @@ public class BoardTests
     [Fact]
     public void PinchZoomsAndSwipePansTheBoardCamera()
     {
-        var output = OnBoard("Pop", "pinch out 400", "swipe 1 0", "show", "pinch in 600", "wait 3", "show").Replace("\r", "");
+        var output = OnBoard("Pop", "pinch out 400", "swipe 1 0", "show", "pinch in 600", "wait 3", "show");
         Assert.Contains("camera: zoom 1.8 at -20 0\n", output);
         // Zoomed back past the least zoom, it eases back to 1 and drifts home.
         Assert.Contains("camera: zoom 1 at 0 0\n", output.Replace("-0", "0"));

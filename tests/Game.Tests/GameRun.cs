@@ -30,7 +30,8 @@ sealed class GameRun
         process.StandardInput.WriteLine("quit");
         process.StandardInput.Close();
         if (!process.WaitForExit(120000)) { process.Kill(); throw new TimeoutException(read.IsCompleted ? read.Result : ""); }
-        return Output = read.Result;
+        // One kind of line end, so tests can match across lines.
+        return Output = read.Result.Replace("\r", "");
     }
 
     public string SaveFile => Directory.GetFiles(SaveDir)[0];

@@ -87,7 +87,7 @@ public class MainMenuTests
     {
         var output = GameRun.WithPlayer().Play("click btExtras", "wait 1", "click btTwitter", "click btCredits", "wait 2", "show", "key Escape", "wait 2", "show");
         Assert.Contains("[open url] http", output);
-        Assert.Contains("scene: credits\n", output.Replace("\r", ""));
-        Assert.Contains("scene: MainMenu\n  edWelcome", output.Replace("\r", ""));
+        Assert.Contains("scene: credits\n", output);
+        Assert.Contains("scene: MainMenu\n  edWelcome", output);
     }
 }

@@ -14,7 +14,7 @@ public class VillageTests
         var run = GameRun.WithPlayer(gold: 150);
         run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show", "wait 3", "show", "click btClose", "wait 2" }).ToArray());
         Assert.Contains("buttons: building1, buy2", run.Output);
-        Assert.Contains("labelExtraMoves: 1\n  labelScore: 0\n  labelGold: 00000050", run.Output.Replace("\r", ""));
+        Assert.Contains("labelExtraMoves: 1\n  labelScore: 0\n  labelGold: 00000050", run.Output);
         // Its goal is met; once that hint is closed, the power the item names unlocks.
         Assert.Contains("hintTitle: Goal completed!", run.Output);
         var player = run.Save["playerList"][0];
@@ -28,7 +28,7 @@ public class VillageTests
     {
         var run = GameRun.WithPlayer(gold: 50);
         run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show" }).ToArray());
-        Assert.Contains("PriceLabel: 100\n  UnlockPowerLabel: Katana\n  buttons: btClose\n", run.Output.Replace("\r", ""));
+        Assert.Contains("PriceLabel: 100\n  UnlockPowerLabel: Katana\n  buttons: btClose\n", run.Output);
         Assert.DoesNotContain("building1", run.Output);
         Assert.Equal(50, (int)run.Save["playerList"][0]["Gold"]);
     }
@@ -95,7 +95,7 @@ public class VillageTests
         run.Edit(save => save["playerList"][0]["VillageSaveList"] = JArray.FromObject(new[] { new { Objeto = "building1", Visible = true } }));
         var output = run.Play(ToVillage.Concat(new[] { "wait 3", "click btClose", "click building1", "wait 1", "show", "click btClose",
             "key H", "wait 1", "show", "key S", "wait 1", "show", "key Escape", "wait 2", "show" }).ToArray());
-        Assert.Contains("dialog: formHint\n  hintDescription: Building 1 of the village.\n  hintTitle: Building 1", output.Replace("\r", ""));
+        Assert.Contains("dialog: formHint\n  hintDescription: Building 1 of the village.\n  hintTitle: Building 1", output);
         var hidden = output.Substring(output.IndexOf("> key H"), output.IndexOf("> key S") - output.IndexOf("> key H"));
         Assert.DoesNotContain("btPlay", hidden);
         Assert.Contains("btPlay, btMainMenu, btGoals", output.Substring(output.IndexOf("> key S")));
