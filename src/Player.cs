@@ -35,6 +35,7 @@ public class Powers
 [Serializable]
 public class PlayerGoals
 {
+    [Newtonsoft.Json.JsonProperty]
     private GeishaSamuraiDialog GeishaSamurai;
     public int LevelRequired;
     public string Goal = String.Empty;

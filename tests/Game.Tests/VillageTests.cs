@@ -48,7 +48,10 @@ public class VillageTests
     [Fact]
     public void GoalsListShowsTheActiveGoal()
     {
-        var output = GameRun.WithPlayer().Play(ToVillage.Concat(new[] { "click btGoals", "wait 1", "show" }).ToArray());
+        // Past level 2, after a restart, goal 2's message opens in the dialog that goal names.
+        var output = GameRun.WithPlayer(level: 3).Play(new[] { "click btPlay", "wait 2", "show" }.Concat(ToVillage.Skip(2))
+            .Concat(new[] { "click btClose", "wait 1", "click btGoals", "wait 1", "show" }).ToArray());
+        Assert.Contains("dialog: formSamurai\n  TextLabel: You passed level 2", output);
         Assert.Contains("dialog: formGoals", output);
         Assert.Contains("labelObjective: Build building 1", output);
     }
