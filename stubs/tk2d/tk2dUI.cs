@@ -20,6 +20,8 @@ public class tk2dUIItem : MonoBehaviour
     /// <summary>A press and release over the item, as a mouse click gives it.</summary>
     public void SimulateClick()
     {
+        // A disabled UI camera casts no rays, so no item of its scene is pressed.
+        if (tk2dUICamera.Current && !tk2dUICamera.Current.enabled) return;
         IsPressed = true;
         OnDown?.Invoke(); OnDownUIItem?.Invoke(this); Send(SendMessageOnDownMethodName);
         IsPressed = false;
@@ -204,4 +206,8 @@ public class tk2dUIManager : MonoBehaviour
 }
 
 /// <summary>A camera that passes UI input to the items under it while enabled.</summary>
-public class tk2dUICamera : MonoBehaviour { }
+public class tk2dUICamera : MonoBehaviour
+{
+    public static tk2dUICamera Current { get; private set; }
+    void Awake() { Current = this; }
+}

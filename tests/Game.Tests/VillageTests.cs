@@ -11,14 +11,17 @@ public class VillageTests
     [Fact]
     public void BuyingSpendsGoldAddsMovesShowsBuildingAndSaves()
     {
-        var run = GameRun.WithPlayer(gold: 150);
-        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "wait 8", "show", "wait 3", "show", "click btClose", "wait 2" }).ToArray());
+        var run = GameRun.WithPlayer(gold: 350);
+        // While it goes up, the interface takes no second Buy.
+        run.Play(ToVillage.Concat(new[] { "click buy1", "wait 1", "click BuyButton", "click buy2", "click BuyButton", "click btClose",
+            "wait 5", "show", "wait 3", "show", "click btClose", "wait 2" }).ToArray());
+        Assert.DoesNotContain("Exception", run.Output);
         Assert.Contains("buttons: building1, buy2", run.Output);
-        Assert.Contains("labelExtraMoves: 1\n  labelScore: 0\n  labelGold: 00000050", run.Output);
+        Assert.Contains("labelExtraMoves: 1\n  labelScore: 0\n  labelGold: 00000250", run.Output);
         // Its goal is met; once that hint is closed, the power the item names unlocks.
         Assert.Contains("hintTitle: Goal completed!", run.Output);
         var player = run.Save["playerList"][0];
-        Assert.Equal(50, (int)player["Gold"]);
+        Assert.Equal(250, (int)player["Gold"]);
         Assert.Equal(1, (int)player["ExtraMoves"]);
         Assert.True((bool)player["Powers"]["KatanaUnlocked"]);
     }
