@@ -146,13 +146,18 @@ static class Program
         return g.GetComponent<tk2dUIItem>() != null || colliders.Length > 0 && !g.GetComponent<Token>();
     }
 
-    /// <summary>A shown object by name, or by parent/name; a clickable one first.</summary>
+    /// <summary>A shown object by name, or by parent/name, else a button by the text it shows (a level of the level select); a clickable one first.</summary>
     static GameObject Find(string name)
     {
         var parts = name.Split('/');
         var found = Visible().Where(g => g.name == parts[^1] && (parts.Length == 1 || g.transform.parent != null && g.transform.parent.name == parts[^2])).ToList();
+        if (found.Count == 0) found = Visible().Where(g => Text(g) == name).Select(g => g.name == "label" && g.transform.parent ? g.transform.parent.gameObject : g).ToList();
         return found.FirstOrDefault(Clickable) ?? found.FirstOrDefault();
     }
+
+    static string Text(GameObject g) => g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
+        ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
+        ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
 
     /// <summary>A plain token by its sprite's first letter (red r, blue b, ...); a bomb *, a box X, a rock R.</summary>
     static char Letter(Token token) => token.Info.TipoToken switch
@@ -167,9 +172,7 @@ static class Program
         var shown = Visible().Where(g => g.GetComponent<Renderer>() is not Renderer r || r.enabled).ToList();
         foreach (var g in shown)
         {
-            var text = g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
-                ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
-                ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+            var text = Text(g);
             var name = g.name == "label" && g.transform.parent ? g.transform.parent.name : g.name;
             // A text scaled to nothing is not seen.
             if (!string.IsNullOrEmpty(text) && g.transform.localScale != Vector3.zero) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");

@@ -42,10 +42,10 @@ public class VillageTests
         var run = GameRun.WithPlayer(level: 101);
         var close = Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 30).SelectMany(c => c);
         var output = run.Play(new[] { "click btPlay", "wait 1" }.Concat(close).Concat(new[] { "click btPlay", "wait 2", "click btNext", "show",
-            "click btPrior", "click LevelArt(Clone)", "wait 2", "show" }).ToArray());
+            "click btPrior", "click Level 5", "wait 2", "show" }).ToArray());
         Assert.Contains("LevelArt(Clone): Level 20", output);
         Assert.Contains("scene: scene1", output);
-        Assert.Equal(1, (int)run.Save["playerList"][0]["Level"]);
+        Assert.Equal(5, (int)run.Save["playerList"][0]["Level"]);
     }
 
     [Fact]
