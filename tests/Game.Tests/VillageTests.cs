@@ -41,11 +41,12 @@ public class VillageTests
     {
         var run = GameRun.WithPlayer(level: 101);
         var close = Enumerable.Repeat(new[] { "click btClose", "wait 1" }, 30).SelectMany(c => c);
-        var output = run.Play(new[] { "click btPlay", "wait 1" }.Concat(close).Concat(new[] { "click btPlay", "wait 2", "click btNext", "show",
-            "click btPrior", "click Level 5", "wait 2", "show" }).ToArray());
+        var output = run.Play(new[] { "click btPlay", "wait 1" }.Concat(close).Concat(new[] { "click btPlay", "wait 2", "click btNext", "click btNext",
+            "click btPrior", "show", "click Level 11", "wait 2", "show" }).ToArray());
         Assert.Contains("LevelArt(Clone): Level 20", output);
         Assert.Contains("scene: scene1", output);
-        Assert.Equal(5, (int)run.Save["playerList"][0]["Level"]);
+        Assert.DoesNotContain("Exception", output);
+        Assert.Equal(11, (int)run.Save["playerList"][0]["Level"]);
     }
 
     [Fact]
