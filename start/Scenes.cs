@@ -80,7 +80,6 @@ static class Scenes
         Obj("btCancel", delete.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = delete.gameObject;
         players.dialogDeletePlayer = delete.gameObject;
         players.deleteplayertext = Make<TextMeshPro>("deleteplayertext", delete.transform);
-        Obj("btCancel", players.transform, typeof(BoxCollider)).AddComponent<CloseDialogIfClicked>().Dialog = players.gameObject;
         menu.formPlayers = Fill(players).gameObject;
 
         var quit = Obj("formQuitGame", menu.transform);
@@ -296,7 +295,8 @@ static class Scenes
         foreach (var name in new[] { "formNoMovesLeft", "fornNoMovesLeftNoExtraMoves" })
         {
             var dialog = Obj(name, ui.transform);
-            Button("btBuy5Hints", dialog.transform, ui, "Buy5Hints");
+            // With no extra moves left, only a restart is offered.
+            if (name == "formNoMovesLeft") Button("btBuy5Hints", dialog.transform, ui, "Buy5Hints");
             Button("btRestart", dialog.transform, ui, "RestartLevel");
             typeof(LevelInterface).GetField(name).SetValue(ui, dialog);
         }

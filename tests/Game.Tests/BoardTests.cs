@@ -68,19 +68,22 @@ public class BoardTests
     }
 
     [Fact]
-    public void OutOfMovesOffersExtraMovesAndTheMenuRestartsTheLevel()
+    public void OutOfMovesOffersExtraMovesThenOnlyARestartAndTheMenuRestartsTheLevel()
     {
         var run = GameRun.WithPlayer(level: 4);
-        run.Edit(save => save["playerList"][0]["ExtraMoves"] = 6);
-        // Twenty-five swaps that each match, none of them next to a rock.
+        run.Edit(save => save["playerList"][0]["ExtraMoves"] = 5);
+        // Twenty-five swaps that each match, none of them next to a rock, then five more once the extra moves are spent.
         var swaps = "3 2 4 2,4 2 4 3,3 1 4 1,3 3 4 3,1 1 2 1,4 1 4 2,1 1 2 1,3 2 4 2,4 5 4 6,5 1 6 1,6 1 6 2,5 3 5 4,5 4 6 4,4 1 4 2,4 1 4 2,6 1 7 1,3 1 3 2,5 3 6 3,5 1 5 2,5 2 5 3,7 1 7 2,7 1 7 2,4 1 5 1,6 1 6 2,4 2 4 3".Split(',').SelectMany(d => new[] { "drag " + d, "wait 3" });
-        var output = OnBoard(run, "Swap", swaps.Concat(new[] { "show", "click btBuy5Hints", "wait 1", "show", "click btMenu", "wait 1", "click btRestart", "wait 3", "show" }).ToArray());
-        Assert.Contains("dialog: formNoMovesLeft\n  labelNoMovesLeft: You are out of moves. You have 6 extra moves: use 5 of them?", output);
+        var more = "4 2 4 3,6 2 7 2,3 4 4 4,3 2 3 3,1 5 2 5".Split(',').SelectMany(d => new[] { "drag " + d, "wait 3" });
+        var output = OnBoard(run, "Swap", swaps.Concat(new[] { "show", "click btBuy5Hints", "wait 1", "show" }).Concat(more).Concat(new[] { "show", "click btRestart", "wait 3", "show",
+            "click Swap", "click btStartLevel", "wait 2", "click btMenu", "wait 1", "click btRestart", "wait 3", "show" }).ToArray());
+        Assert.Contains("dialog: formNoMovesLeft\n  labelNoMovesLeft: You are out of moves. You have 5 extra moves: use 5 of them?", output);
         var bought = output.Substring(output.IndexOf("> click btBuy5Hints"));
         Assert.Contains("labelMoviments: 5\n", bought);
         Assert.Contains("labelExtraMoves: +5 extra moves", bought);
-        Assert.Contains("labelLevelStart: Level 4", output);
-        Assert.Equal(1, (int)run.Save["playerList"][0]["ExtraMoves"]);
+        Assert.Contains("dialog: fornNoMovesLeftNoExtraMoves\n  buttons: btRestart\n", bought);
+        Assert.Equal(3, output.Split("labelLevelStart: Level 4").Length);
+        Assert.Equal(0, (int)run.Save["playerList"][0]["ExtraMoves"]);
     }
 
     [Theory]

@@ -34,8 +34,9 @@ public class MainMenuTests
         Assert.Contains("Welcome, Bob!", run.Output);
         Assert.Equal(2, run.Save["playerList"].Count());
         run.Play("click btChangePlayer", "wait 1", "show", "click btDelete", "wait 1", "click btOk", "wait 1", "show", "click btOk", "wait 1", "show");
-        Assert.Contains("buttons: Player1, Player2[on], btCancel, btDelete, btNew, btOk", run.Output);
-        Assert.Contains("buttons: Player1[on], btCancel, btNew, btOk", run.Output);
+        // The list is left by Ok, which sets the active player again after a delete.
+        Assert.Contains("buttons: Player1, Player2[on], btDelete, btNew, btOk", run.Output);
+        Assert.Contains("buttons: Player1[on], btNew, btOk", run.Output);
         Assert.Contains("Welcome, Ann!", run.Output);
         Assert.Equal("Ann", (string)Assert.Single(run.Save["playerList"])["Name"]);
     }
