@@ -50,6 +50,8 @@ static class Scenes
         options.gameObject.SetActive(false);
         var mode = Raw<formGameMode>("formGameMode", main.transform);
         Group(mode.GameModeGroup = Make<tk2dUIToggleButtonGroup>("GameModeGroup", mode.transform), mode, "GameModeChange", "Challenge", "Relaxed");
+        // As the saved scene holds it: Challenge, a new player's mode, is on.
+        typeof(tk2dUIToggleButtonGroup).GetField("selectedIndex", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(mode.GameModeGroup, 0);
         Button("btOk", mode.transform, mode, "Ok");
         Button("btCancel", mode.transform, mode, "Cancel");
         main.formGameMode = mode.gameObject;
@@ -307,7 +309,7 @@ static class Scenes
         Button(ui.formHelpMatchMode.gameObject, ui.formHelpMatchMode, "CloseHelpVideo");
         Fill(board);
         foreach (var f in new[] { start.gameObject, completed.gameObject, menu.gameObject, help.gameObject, ui.formNoMovesLeft, ui.fornNoMovesLeftNoExtraMoves,
-            ui.formHelpVideo.gameObject, ui.formHelp.gameObject, ui.formHelpMatchMode.gameObject }) f.SetActive(false);
+            ui.formHelpVideo.gameObject, ui.formHelp.gameObject, ui.formHelpMatchMode.gameObject, ui.HintArrow.gameObject }) f.SetActive(false);
     }
 
     /// <summary>The prefabs that Resources.Load and the pools copy.</summary>

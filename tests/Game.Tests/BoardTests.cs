@@ -83,6 +83,8 @@ public class BoardTests
         Assert.Contains("labelExtraMoves: +5 extra moves", bought);
         Assert.Contains("dialog: fornNoMovesLeftNoExtraMoves\n  buttons: btRestart\n", bought);
         Assert.Equal(3, output.Split("labelLevelStart: Level 4").Length);
+        // No hint is worked out before the level starts.
+        Assert.DoesNotContain("hint:", output.Substring(output.LastIndexOf("> click btRestart")));
         Assert.Equal(0, (int)run.Save["playerList"][0]["ExtraMoves"]);
     }
 

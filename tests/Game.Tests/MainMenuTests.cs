@@ -67,7 +67,8 @@ public class MainMenuTests
     public void GameModeOkSavesAndCancelPutsBack()
     {
         var run = new GameRun();
-        run.Play("type Ann", "key Return", "click Relaxed", "click btCancel", "wait 1");
+        // A new player is in Challenge, and the dialog shows it chosen.
+        Assert.Contains("buttons: Challenge[on], Relaxed, btOk", run.Play("type Ann", "key Return", "show", "click Relaxed", "click btCancel", "wait 1"));
         Assert.Equal(0, (int)run.Save["playerList"][0]["GameMode"]);
         var saved = new GameRun();
         saved.Play("type Ann", "key Return", "click Relaxed", "click btOk", "wait 1");
