@@ -56,9 +56,10 @@ namespace PathologicalGames
         {
             if (!spawned.TryGetValue(item, out var prefab)) { Debug.LogError("SpawnPool: " + item.name + " was not spawned by " + name); return; }
             spawned.Remove(item);
-            despawned.Add((prefab, item));
             Broadcast(item, "OnDespawned");
             item.gameObject.SetActive(false);
+            // Reused only once despawned: what OnDespawned spawns (a token's bomb) is another copy.
+            despawned.Add((prefab, item));
         }
 
         static void Broadcast(Transform t, string message)

@@ -140,10 +140,13 @@ public class BoardTests
         Assert.Contains(after, output);
     }
 
-    [Fact]
-    public void LongChainMakesABombThatASecondTapExplodes()
+    [Theory]
+    [InlineData("Chain", "drag 1 1 1 2 2 2", "drag 5 3 5 4 6 4 7 4 7 5 6 5 5 5", "tap 5 5")]
+    [InlineData("Pop", "tap 1 2", "tap 5 4", "wait 0")]
+    public void GroupOfSevenMakesABombThatATapExplodes(string mode, string reds, string blues, string select)
     {
-        var output = OnBoard("Chain", "drag 1 1 1 2 2 2", "wait 3", "drag 5 3 5 4 6 4 7 4 7 5 6 5 5 5", "wait 3", "show", "tap 5 5", "tap 5 5", "wait 3", "show");
+        // A chain's bomb is selected by a first tap and explodes on a second; in pop mode one tap explodes it.
+        var output = OnBoard(mode, reds, "wait 3", blues, "wait 3", "show", select, "tap 5 5", "wait 3", "show");
         var made = output.Substring(output.IndexOf("> show"), output.LastIndexOf("> show") - output.IndexOf("> show"));
         Assert.Contains("   5  # b r b r * r g # #", made);
         Assert.Contains("labelProgress: 6/9", output.Substring(output.LastIndexOf("> show")));
