@@ -151,9 +151,12 @@ static class Program
     {
         var parts = name.Split('/');
         var found = Visible().Where(g => g.name == parts[^1] && (parts.Length == 1 || g.transform.parent != null && g.transform.parent.name == parts[^2])).ToList();
-        if (found.Count == 0) found = Visible().Where(g => Text(g) == name).Select(g => g.name == "label" && g.transform.parent ? g.transform.parent.gameObject : g).ToList();
+        if (found.Count == 0) found = Visible().Where(g => Text(g) == name).Select(Owner).ToList();
         return found.FirstOrDefault(Clickable) ?? found.FirstOrDefault();
     }
+
+    /// <summary>The object a text stands for: a child named label is its parent's text.</summary>
+    static GameObject Owner(GameObject g) => g.name == "label" && g.transform.parent ? g.transform.parent.gameObject : g;
 
     static string Text(GameObject g) => g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
         ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
@@ -173,7 +176,7 @@ static class Program
         foreach (var g in shown)
         {
             var text = Text(g);
-            var name = g.name == "label" && g.transform.parent ? g.transform.parent.name : g.name;
+            var name = Owner(g).name;
             // A text scaled to nothing is not seen.
             if (!string.IsNullOrEmpty(text) && g.transform.localScale != Vector3.zero) Console.WriteLine($"  {name}: {text.Replace("\n", " | ")}");
         }
