@@ -45,7 +45,7 @@ public class ScaleUpDown : MonoBehaviour
         }
 
         // sobe
-        if (UpDown == 0)
+        else if (UpDown == 0)
         {
             Scale = new Vector3(Scale.x + Time.deltaTime * Speed, Scale.y + Time.deltaTime * Speed,
                 Scale.z + Time.deltaTime * Speed);

@@ -54,12 +54,12 @@ public class UsePowerUp : MonoBehaviour
             Match3Board.Board.board.TokenEmFoco = null;
             Match3Board.Board.board.TokenSelecionado = null;
             PoderSelecionado = this;
-            // Shuriken needs no target token, so it fires on press and the button jumps to its
-            // parent's origin.
+            // Shuriken needs no target token, so it fires on press; the button jumps to its
+            // parent's origin, and UsaShuriken puts it back in its slot.
             if (PowerUp.PowerType == PowerType.Shuriken)
             {
-                UseSelectedPower();
                 gameObject.transform.localPosition = Vector3.zero;
+                UseSelectedPower();
             }
         }
     }

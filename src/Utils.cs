@@ -37,7 +37,7 @@ public static class Utils
 	}
 	public static void CloseDialog(GameObject dialog,float Delay = 0)
 	{
-		Main.main.StartCoroutine(CloseDialogWithBlack(dialog,Main.main));
+		Main.main.StartCoroutine(CloseDialogWithBlack(dialog,Main.main,true,Delay));
 	}
 	
 	private static IEnumerator ShowDialogWithBlack(GameObject dialog,float Delay = 0)
@@ -103,8 +103,10 @@ public static class Utils
 			LeanTween.alpha(dialog, 0.7f, 0.5f).setSprite(_sprite).setDelay(.5f);
 		}
 	}
-	private static IEnumerator CloseDialogWithBlack(GameObject dialog,MonoBehaviour sender, bool OpenDownDialog = true)
+	private static IEnumerator CloseDialogWithBlack(GameObject dialog,MonoBehaviour sender, bool OpenDownDialog = true, float Delay = 0)
 	{
+		if (Delay > 0)
+			yield return new WaitForSeconds(Delay);
 		tk2dUIManager.Instance.enabled=false;
 
 		ModalDialogs.Remove(dialog);

@@ -227,12 +227,12 @@ public class VillageGroup : MonoBehaviour
                             Main.main.player.Messages.Group5Completed = true;
                             // Below level 100 the completion message is shown, with HideAllGroups
                             // passed along. Otherwise only the flag is set, and the next check
-                            // hides everything.
+                            // hides everything. Either way the play panel returns.
                             if (Main.main.player.Level < 100)
                             {
                                 Village.instance.formGeisha.Show(string.Format(I2.Loc.LocalizationManager.GetTermTranslation("allbuildingscompleted"), Main.main.player.Name), HideAllGroups);
-                                Village.instance.ShowGuiPlay();
                             }
+                            Village.instance.ShowGuiPlay();
                         }
                         else
                         {

@@ -72,20 +72,37 @@ public class VillageTests
         Assert.True((bool)run.Save["playerList"][0]["Messages"]["Group1Completed"]);
     }
 
-    [Fact]
-    public void EndingPlaysOnceWhenPastLevel100WithEveryGroupBuilt()
+    /// <summary>A player past level 100 with every goal met, the first buildings built and the first groups completed.</summary>
+    static GameRun PastLevel100(int built, int groupsCompleted, int gold = 0)
     {
-        var run = GameRun.WithPlayer(level: 101);
+        var run = GameRun.WithPlayer(gold, level: 101);
         run.Edit(save =>
         {
             var player = save["playerList"][0];
-            player["VillageSaveList"] = JArray.FromObject(Enumerable.Range(1, 20).Select(n => new { Objeto = "building" + n, Visible = true }));
+            player["VillageSaveList"] = JArray.FromObject(Enumerable.Range(1, built).Select(n => new { Objeto = "building" + n, Visible = true }));
             var messages = player["Messages"];
             messages["Welcome"] = 4;
             messages["FirstBuilding"] = true;
-            foreach (var group in Enumerable.Range(1, 5)) messages["Group" + group + "Completed"] = true;
+            foreach (var group in Enumerable.Range(1, groupsCompleted)) messages["Group" + group + "Completed"] = true;
             foreach (var goal in messages["Goals"]) goal["DialogDisplayed"] = goal["ObjectiveCompleted"] = true;
         });
+        return run;
+    }
+
+    [Fact]
+    public void CompletingTheLastGroupPastLevel100BringsThePlayPanelBack()
+    {
+        // Group 5 is ready once its last item is affordable, which hides the play panel until the group is completed.
+        var run = PastLevel100(built: 19, groupsCompleted: 4, gold: 10000);
+        var output = run.Play("click btPlay", "wait 4", "click btClose", "wait 2", "click buy20", "wait 1", "click BuyButton", "wait 12", "click btClose", "wait 3", "show");
+        Assert.True((bool)run.Save["playerList"][0]["Messages"]["Group5Completed"]);
+        Assert.Contains("btPlay, btGoals", output.Substring(output.LastIndexOf("buttons:")));
+    }
+
+    [Fact]
+    public void EndingPlaysOnceWhenPastLevel100WithEveryGroupBuilt()
+    {
+        var run = PastLevel100(built: 20, groupsCompleted: 5);
         var output = run.Play(new[] { "click btPlay", "wait 4", "show" }.Concat(Enumerable.Repeat(new[] { "click btNext", "wait 1" }, 5).SelectMany(c => c))
             .Concat(new[] { "show", "click Ending/btMainMenu", "wait 2", "show" }).ToArray());
         Assert.Contains("labelEnding1: The village is complete.", output);
