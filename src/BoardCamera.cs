@@ -91,17 +91,17 @@ public class BoardCamera:MonoBehaviour
         {
             selectedCamera.transform.position = Vector3.Lerp(selectedCamera.transform.position, Vector3.zero, Time.deltaTime);
         }
-        // Overshoot relaxes only with no touches, at 1 unit per second and clamped to the range.
+        // Overshoot relaxes only with no touches, at 1 unit per second, and stops at the range's edge.
         // For example, 2.2 reaches ZoomMax 2 in about 0.2 seconds.
         if (Input.touchCount == 0)
         {
             if (selectedCamera.ZoomFactor > ZoomMax)
             {
-                selectedCamera.ZoomFactor = Mathf.Clamp(selectedCamera.ZoomFactor - Time.deltaTime, ZoomMin, ZoomMax);
+                selectedCamera.ZoomFactor = Mathf.Clamp(selectedCamera.ZoomFactor - Time.deltaTime, ZoomMax, ZoomMax + 0.2f);
             }
             if (selectedCamera.ZoomFactor < ZoomMin)
             {
-                selectedCamera.ZoomFactor = Mathf.Clamp(selectedCamera.ZoomFactor + Time.deltaTime, ZoomMin, ZoomMax);
+                selectedCamera.ZoomFactor = Mathf.Clamp(selectedCamera.ZoomFactor + Time.deltaTime, ZoomMin - 0.2f, ZoomMin);
             }
         }
     }

@@ -31,7 +31,7 @@ public class Intro : MonoBehaviour
 			Loading.instance.LoadLevel("Village");
 		}
 		
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			SoundManager.StopSFX();
 			Loading.instance.LoadLevel("MainMenu");

@@ -86,12 +86,12 @@ public static class LeanTweenExtension
 				((tk2dSprite)tk2dspr).scale = new Vector3(scale, sprite.scale.y, sprite.scale.z); }, sprite);
 				break;
 		case TweenAction.SCALE_Y:
-			ltdescr.setFrom(sprite.scale);
+			ltdescr.setFrom(new Vector3(sprite.scale.y, 0f, 0f));
 			ltdescr.setOnUpdate((float scale, object tk2dspr) => {
 				((tk2dSprite)tk2dspr).scale = new Vector3(sprite.scale.x, scale, sprite.scale.z); }, sprite);
 				break;
 		case TweenAction.SCALE_Z:
-			ltdescr.setFrom(sprite.scale);                   
+			ltdescr.setFrom(new Vector3(sprite.scale.z, 0f, 0f));                   
 			ltdescr.setOnUpdate((float scale, object tk2dspr) => {
 				((tk2dSprite)tk2dspr).scale = new Vector3(sprite.scale.x, sprite.scale.y, scale); }, sprite);     
 			break;

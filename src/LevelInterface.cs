@@ -155,8 +155,8 @@ public class LevelInterface : MonoBehaviour
 		if (Debug.isDebugBuild && Input.GetKey (KeyCode.N))
 			Skip(null);
 		
-		// Returning skips the rest of Update, so the help timer pauses while Escape is held.
-		if (Input.GetKey (KeyCode.Escape))		
+		// Returning skips the rest of Update, so the help timer pauses in the frame Escape is pressed.
+		if (Input.GetKeyDown (KeyCode.Escape))		
 		{
 			ShowMenu(null);
 			return;

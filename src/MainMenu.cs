@@ -130,8 +130,6 @@ public class MainMenu : MonoBehaviour
 
     private void Play(tk2dUIItem obj)
     {
-        Main.main.Save();
-
         if (!Main.main.player.Messages.IntroGame)
         {
             Main.main.player.Messages.IntroGame = true;
@@ -141,6 +139,8 @@ public class MainMenu : MonoBehaviour
         {
             Loading.instance.LoadLevel("Village");
         }
+
+        Main.main.Save();
     }
 
     public void RateNow()

@@ -119,9 +119,8 @@ public class Village : MonoBehaviour
     {
         this.formGeishaSamuraiTickCount += Time.deltaTime;
 
-        // GetKey is true every frame the key is held. Escape saves, loads the main menu and skips
-        // the rest of Update.
-        if (Input.GetKey(KeyCode.Escape))
+        // Escape, once per press, saves, loads the main menu and skips the rest of Update.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             MainMenu();
             return;

@@ -967,7 +967,7 @@ public class Board : MonoBehaviour {
 					}
 					// For each free neighbor, it tests whether the token, moved there, would line
 					// up with two tokens beyond it. For the right neighbor of (2,4), the pairs
-					// tested are (4,4)-(5,4), (3,5)-(3,6) and (3,3)-(3,5).
+					// tested are (4,4)-(5,4), (3,5)-(3,6), (3,3)-(3,2) and (3,3)-(3,5).
 					if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha)))
 					{
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha),
@@ -980,7 +980,9 @@ public class Board : MonoBehaviour {
 							return true;
 						}
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1),
-											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 2)))
+											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 2))
+							|| token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1),
+												BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 2)))
 						{
 							if (!OnlyCheck)
 							{
@@ -998,8 +1000,8 @@ public class Board : MonoBehaviour {
 							return true;
 						}
 					}
-					// Left neighbor: the row pair beyond, the pair going to higher rows in that
-					// column, or one on each side.
+					// Left neighbor: the row pair beyond, the pair going to higher or to lower rows in
+					// that column, or one on each side.
 					if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha)))
 					{
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 2, token.Anexasdoem.Linha),
@@ -1012,7 +1014,9 @@ public class Board : MonoBehaviour {
 							return true;
 						}
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 1),
-											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 2)))
+											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha + 2))
+							|| token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 1),
+												BoardTokenInColunaLinha(token.Anexasdoem.Coluna - 1, token.Anexasdoem.Linha - 2)))
 						{
 							if (!OnlyCheck)
 							{
@@ -1030,12 +1034,14 @@ public class Board : MonoBehaviour {
 							return true;
 						}
 					}
-					// Lower-row neighbor: only pairs along row r-1 are tested: two to the right,
-					// one on each side, or two to the left.
+					// Lower-row neighbor: pairs along row r-1 are tested: two to the right (or the
+					// column pair beyond), one on each side, or two to the left.
 					if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 1)))
 					{
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha - 1),
-											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha - 1)))
+											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha - 1))
+							|| token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 2),
+												BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha - 3)))
 						{
 							if (!OnlyCheck)
 							{
@@ -1062,11 +1068,13 @@ public class Board : MonoBehaviour {
 							return true;
 						}
 					}
-					// Higher-row neighbor: the same three pairs along row r+1.
+					// Higher-row neighbor: the same three pairs along row r+1, and the column pair beyond.
 					if (TemAlgoLivraParaMover(BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 1)))
 					{
 						if (token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 1, token.Anexasdoem.Linha + 1),
-											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha + 1)))
+											 BoardTokenInColunaLinha(token.Anexasdoem.Coluna + 2, token.Anexasdoem.Linha + 1))
+							|| token.CombinaCom(BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 2),
+												BoardTokenInColunaLinha(token.Anexasdoem.Coluna, token.Anexasdoem.Linha + 3)))
 						{
 							if (!OnlyCheck)
 							{

@@ -269,7 +269,7 @@ namespace Match3Board
             {
                 if (Visible == false)
                 {
-                    if (!border1Sprite.gameObject.activeSelf && !border2Sprite.gameObject.activeSelf)
+                    if (!border1Sprite.GetComponent<Renderer>().enabled && !border2Sprite.gameObject.activeSelf)
                     {
                         gameObject.SetActive(false);
                     }

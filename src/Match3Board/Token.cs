@@ -368,8 +368,8 @@ namespace Match3Board
 
 
         /// <summary>
-        /// Unity calls this when the collider is pressed. A bomb tap is handled first, and the mode
-        /// switch below still runs for it.
+        /// Unity calls this when the collider is pressed. A bomb tap is handled first; a bomb that
+        /// explodes skips the mode switch below.
         /// </summary>
         private void OnMouseDown()
         {
@@ -384,6 +384,7 @@ namespace Match3Board
                 if (Board.board.TokenSelecionado == this || Main.main.player.MatchMode == MatchMode.mmPop)
                 {
                     ExplodeBomb();
+                    return;
                 }
                 else
                 {
