@@ -54,9 +54,10 @@ public class PowerTests
         var output = BoardTests.OnBoard(WithPowers(0, Powers), "Swap", "click Use" + power, "tap 4 4", "wait 6", "show");
         Assert.Contains(progress, output);
         var index = System.Array.IndexOf(Powers, power);
-        Assert.Equal(toFill, ToFill(output)[index]);
+        var fills = ToFill(output);
+        Assert.Equal(toFill, fills[index]);
         // Every other power keeps its charge.
-        Assert.All(ToFill(output).Where((_, i) => i != index), fill => Assert.True(int.Parse(fill) <= 0));
+        Assert.All(fills.Where((_, i) => i != index), fill => Assert.True(int.Parse(fill) <= 0));
         Assert.DoesNotContain("Use" + power, output.Substring(output.LastIndexOf("buttons:")));
     }
 }
