@@ -48,10 +48,8 @@ namespace UnityEngine
         }
         static readonly System.Collections.Generic.HashSet<(Collider, Collider)> contacts = new System.Collections.Generic.HashSet<(Collider, Collider)>();
         static Collider() { Engine.OnFrame += CheckContacts; }
-        internal static void Init() { }
     }
     public sealed class BoxCollider : Collider { }
-    public sealed class Rigidbody : Component { public bool isKinematic; }
     public sealed class Collision
     {
         public GameObject gameObject;

@@ -16,8 +16,8 @@ namespace UnityEngine
         static readonly HashSet<MonoBehaviour> awoken = new HashSet<MonoBehaviour>(), started = new HashSet<MonoBehaviour>();
         static readonly HashSet<GameObject> kept = new HashSet<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        internal sealed class PendingInvoke { public MonoBehaviour owner; public string method; public float time, repeat; }
-        internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+        sealed class PendingInvoke { public MonoBehaviour owner; public string method; public float time; }
+        static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
         static readonly List<(Object obj, float time)> destroys = new List<(Object, float)>();
         static readonly List<(string scene, bool additive)> loads = new List<(string, bool)>();
         static int building;
@@ -26,8 +26,6 @@ namespace UnityEngine
         public static Action<string> BuildScene;
         /// <summary>Runs once a frame after the coroutines (tweens hook here).</summary>
         public static event Action OnFrame;
-        /// <summary>Exceptions thrown by the game's scripts, logged and kept, as the engine does.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
         public static bool Quit;
 
         public static void BeginBuild() => building++;
@@ -117,11 +115,8 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException); return null; }
         }
-        public static void Report(Exception ex)
-        {
-            Errors.Add(ex);
-            Console.Error.WriteLine("Exception: " + ex);
-        }
+        /// <summary>Logs an exception thrown by the game's scripts, as the engine does, and goes on.</summary>
+        public static void Report(Exception ex) => Console.Error.WriteLine("Exception: " + ex);
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string method)
         {
@@ -161,8 +156,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
-            invokes.Add(new PendingInvoke { owner = owner, method = method, time = Time.time + time, repeat = repeat });
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time) =>
+            invokes.Add(new PendingInvoke { owner = owner, method = method, time = Time.time + time });
 
         internal static void Destroy(Object obj, float t)
         {
@@ -226,7 +221,7 @@ namespace UnityEngine
             foreach (var inv in invokes.ToList())
             {
                 if (Time.time + 1e-4f < inv.time || !invokes.Contains(inv)) continue;
-                if (inv.repeat > 0) inv.time += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 // As in Unity, a pending Invoke still runs while its object is inactive.
                 if (!inv.owner.destroyed) Call(inv.owner, inv.method, null);
             }

@@ -9,7 +9,6 @@ namespace UnityEngine
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -27,12 +26,6 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value = null) =>
             Engine.Call(this, methodName, value, false) is IEnumerator e ? Engine.StartCoroutine(this, e, methodName) : null;
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.owner == this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
     }
 }

@@ -153,7 +153,6 @@ namespace UnityEngine
                     Engine.Call(mb, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     /// <summary>Position is the parent's position plus the local one; rotation is kept as Euler angles, not composed.</summary>
@@ -188,7 +187,6 @@ namespace UnityEngine
             set => localEulerAngles = _parent == null ? value : value - _parent.eulerAngles;
         }
         public Quaternion rotation { get => Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z); set => eulerAngles = value.eulerAngles; }
-        public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
         public Transform root => _parent == null ? this : _parent.root;
         public Transform Find(string n)

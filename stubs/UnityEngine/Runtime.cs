@@ -22,7 +22,7 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        static readonly bool[] mouse = new bool[3], mouseDown = new bool[3], mouseUp = new bool[3];
+        static readonly bool[] mouse = new bool[3], mouseUp = new bool[3];
         public static Vector3 mousePosition;
         public static int touchCount;
         public static bool GetKey(KeyCode k) => held.Contains(k);
@@ -30,7 +30,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
         public static bool GetMouseButton(int b) => mouse[b];
-        public static bool GetMouseButtonDown(int b) => mouseDown[b];
         public static bool GetMouseButtonUp(int b) => mouseUp[b];
         /// <summary>The start program presses and releases keys and the mouse; a change lasts one frame as Down/Up.</summary>
         public static void SetKey(KeyCode k, bool pressed)
@@ -40,14 +39,13 @@ namespace UnityEngine
         }
         public static void SetMouse(int b, bool pressed)
         {
-            if (pressed && !mouse[b]) mouseDown[b] = true;
             if (!pressed && mouse[b]) mouseUp[b] = true;
             mouse[b] = pressed;
         }
         internal static void EndFrame()
         {
             down.Clear(); up.Clear();
-            Array.Clear(mouseDown, 0, 3); Array.Clear(mouseUp, 0, 3);
+            Array.Clear(mouseUp, 0, mouseUp.Length);
         }
     }
 
@@ -117,7 +115,7 @@ namespace UnityEngine
     {
         public sealed class LocalUser
         {
-            public string userName = ""; public string id = "0"; public bool underage; public bool authenticated;
+            public string userName = ""; public string id = "0"; public bool underage;
             /// <summary>No sign-in service here: authentication always fails.</summary>
             public void Authenticate(Action<bool> callback) => callback(false);
         }
