@@ -7,10 +7,10 @@ using UnityEngine;
 [RequireComponent(typeof(BoxCollider))]
 public class tk2dUIItem : MonoBehaviour
 {
-    public event Action OnDown, OnRelease, OnClick, OnHoverOver, OnHoverOut;
-    public event Action<tk2dUIItem> OnDownUIItem, OnReleaseUIItem, OnClickUIItem;
+    public event Action OnClick, OnHoverOver, OnHoverOut;
+    public event Action<tk2dUIItem> OnDownUIItem, OnReleaseUIItem;
     public GameObject sendMessageTarget;
-    public string SendMessageOnDownMethodName = "", SendMessageOnReleaseMethodName = "", SendMessageOnClickMethodName = "";
+    public string SendMessageOnReleaseMethodName = "", SendMessageOnClickMethodName = "";
     public bool IsPressed { get; private set; }
 
     void Send(string method)
@@ -23,10 +23,10 @@ public class tk2dUIItem : MonoBehaviour
         // A disabled UI camera casts no rays, so no item of its scene is pressed.
         if (tk2dUICamera.Current && !tk2dUICamera.Current.enabled) return;
         IsPressed = true;
-        OnDown?.Invoke(); OnDownUIItem?.Invoke(this); Send(SendMessageOnDownMethodName);
+        OnDownUIItem?.Invoke(this);
         IsPressed = false;
-        OnRelease?.Invoke(); OnReleaseUIItem?.Invoke(this); Send(SendMessageOnReleaseMethodName);
-        OnClick?.Invoke(); OnClickUIItem?.Invoke(this); Send(SendMessageOnClickMethodName);
+        OnReleaseUIItem?.Invoke(this); Send(SendMessageOnReleaseMethodName);
+        OnClick?.Invoke(); Send(SendMessageOnClickMethodName);
     }
     public void SimulateHover(bool over)
     {
@@ -48,26 +48,10 @@ public class tk2dUIBaseItemControl : MonoBehaviour
     }
 }
 
-public class tk2dUIHoverItem : tk2dUIBaseItemControl
-{
-    public GameObject overStateGO, outStateGO;
-    public bool IsOver { get; private set; }
-    void OnEnable() { if (uiItem) { uiItem.OnHoverOver += Over; uiItem.OnHoverOut += Out; } Set(false); }
-    void OnDisable() { if (uiItem) { uiItem.OnHoverOver -= Over; uiItem.OnHoverOut -= Out; } }
-    void Over() => Set(true);
-    void Out() => Set(false);
-    void Set(bool over)
-    {
-        IsOver = over;
-        ChangeGameObjectActiveStateWithNullCheck(overStateGO, over);
-        ChangeGameObjectActiveStateWithNullCheck(outStateGO, !over);
-    }
-}
+public class tk2dUIHoverItem : tk2dUIBaseItemControl { }
 
 public class tk2dUIToggleButton : tk2dUIBaseItemControl
 {
-    public GameObject onStateGO, offStateGO;
-    public string SendMessageOnToggleMethodName = "";
     public event Action<tk2dUIToggleButton> OnToggle;
     [SerializeField] bool isOn;
     internal bool inGroup;
@@ -78,17 +62,10 @@ public class tk2dUIToggleButton : tk2dUIBaseItemControl
         {
             if (isOn == value) return;
             isOn = value;
-            ShowState();
             OnToggle?.Invoke(this);
-            DoSendMessage(SendMessageOnToggleMethodName, this);
         }
     }
-    void ShowState()
-    {
-        ChangeGameObjectActiveStateWithNullCheck(onStateGO, isOn);
-        ChangeGameObjectActiveStateWithNullCheck(offStateGO, !isOn);
-    }
-    void OnEnable() { if (uiItem) uiItem.OnClick += ButtonClick; ShowState(); }
+    void OnEnable() { if (uiItem) uiItem.OnClick += ButtonClick; }
     void OnDisable() { if (uiItem) uiItem.OnClick -= ButtonClick; }
     void ButtonClick() { if (!inGroup || !isOn) IsOn = !isOn; }
 }
@@ -141,7 +118,6 @@ public class tk2dUITextInput : MonoBehaviour
 {
     public GameObject sendMessageTarget;
     public string SendMessageOnTextChangeMethodName = "";
-    public event Action<tk2dUITextInput> OnTextChange;
     public int maxCharacterLength = 30;
     public bool IsFocus { get; private set; }
     [SerializeField] string text = "";
@@ -154,7 +130,6 @@ public class tk2dUITextInput : MonoBehaviour
             if (value.Length > maxCharacterLength) value = value.Substring(0, maxCharacterLength);
             if (text == value) return;
             text = value;
-            OnTextChange?.Invoke(this);
             if (sendMessageTarget != null && !string.IsNullOrEmpty(SendMessageOnTextChangeMethodName)) sendMessageTarget.SendMessage(SendMessageOnTextChangeMethodName, this);
         }
     }
