@@ -11,8 +11,8 @@ public enum TweenAction { MOVE, MOVE_X, MOVE_Y, MOVE_LOCAL_X, MOVE_LOCAL_Y, MOVE
 
 public enum LeanTweenType
 {
-    linear, easeInQuad, easeOutQuad, easeInOutQuad, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-    easeInCirc, easeOutCirc, easeInQuint, easeOutQuint, easeInBack, easeOutBack, easeInBounce, easeOutBounce, easeInOutBounce, easeShake
+    linear, easeInQuad, easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeInOutExpo,
+    easeInCirc, easeOutCirc, easeOutQuint, easeInBack, easeOutBack, easeInBounce, easeOutBounce, easeInOutBounce, easeShake
 }
 
 public class LTSpline
@@ -36,9 +36,8 @@ public class LTDescr
     public TweenAction type;
     public Action<float> onUpdateFloat;
     internal Action<float, object> onUpdateFloatObject;
-    internal object onUpdateParam, onCompleteParam;
+    internal object onUpdateParam;
     internal Action onComplete;
-    internal Action<object> onCompleteObject;
     internal Vector3 from, to;
     internal bool fromSet, started;
     internal float time, delay, passed;
@@ -52,7 +51,6 @@ public class LTDescr
     public LTDescr setDelay(float d) { delay = d; return this; }
     public LTDescr setFrom(Vector3 f) { from = f; fromSet = true; return this; }
     public LTDescr setOnComplete(Action a) { onComplete = a; return this; }
-    public LTDescr setOnComplete(Action<object> a, object param) { onCompleteObject = a; onCompleteParam = param; return this; }
     public LTDescr setOnUpdate(Action<float> a) { onUpdateFloat = a; return this; }
     public LTDescr setOnUpdate(Action<float, object> a, object param) { onUpdateFloatObject = a; onUpdateParam = param; return this; }
     public LTDescr setLoopPingPong() { pingPong = true; if (loopCount == 0) loopCount = -1; return this; }
@@ -116,11 +114,7 @@ public class LTDescr
         return loopCount == 0 && (!pingPong || forward);
     }
 
-    internal void Complete()
-    {
-        onComplete?.Invoke();
-        onCompleteObject?.Invoke(onCompleteParam);
-    }
+    internal void Complete() => onComplete?.Invoke();
 }
 
 public static class LeanTween
@@ -193,17 +187,13 @@ public static class LeanTween
         switch (e)
         {
             case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeOutQuad: return t * (2 - t);
-            case LeanTweenType.easeInOutQuad: return t < .5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
             case LeanTweenType.easeInSine: return 1 - Mathf.Cos(t * Mathf.PI / 2);
             case LeanTweenType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2);
             case LeanTweenType.easeInOutSine: return -(Mathf.Cos(Mathf.PI * t) - 1) / 2;
             case LeanTweenType.easeInExpo: return t == 0 ? 0 : Mathf.Pow(2, 10 * (t - 1));
-            case LeanTweenType.easeOutExpo: return t == 1 ? 1 : 1 - Mathf.Pow(2, -10 * t);
             case LeanTweenType.easeInOutExpo: return t == 0 || t == 1 ? t : t < .5f ? Mathf.Pow(2, 20 * t - 10) / 2 : (2 - Mathf.Pow(2, -20 * t + 10)) / 2;
             case LeanTweenType.easeInCirc: return 1 - Mathf.Sqrt(1 - t * t);
             case LeanTweenType.easeOutCirc: return Mathf.Sqrt(1 - (t - 1) * (t - 1));
-            case LeanTweenType.easeInQuint: return t * t * t * t * t;
             case LeanTweenType.easeOutQuint: return 1 - Mathf.Pow(1 - t, 5);
             case LeanTweenType.easeInBack: return t * t * ((s + 1) * t - s);
             case LeanTweenType.easeOutBack: { float u = t - 1; return u * u * ((s + 1) * u + s) + 1; }
