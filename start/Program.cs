@@ -160,7 +160,7 @@ static class Program
 
     static string Text(GameObject g) => g.GetComponent<TMPro.TextMeshPro>()?.text ?? g.GetComponent<tk2dTextMesh>()?.text
         ?? (g.GetComponent<tk2dUITextInput>() is tk2dUITextInput field ? "[" + field.Text + "]" : null)
-        ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", System.Globalization.CultureInfo.InvariantCulture);
+        ?? g.GetComponent<tk2dUIScrollbar>()?.Value.ToString("0.##", CultureInfo.InvariantCulture);
 
     /// <summary>A plain token by its sprite's first letter (red r, blue b, ...); a bomb *, a box X, a rock R.</summary>
     static char Letter(Token token) => token.Info.TipoToken switch

@@ -226,7 +226,7 @@ static class Scenes
         Make<SpawnPool>("BoardItems").poolName = "BoardItems";
         ui.CameraInterface = Make<tk2dCamera>("CameraInterface", ui.transform);
         ui.CameraInterface.gameObject.AddComponent<Camera>();
-        var boardCamera = Make<tk2dCamera>("BoardCamera", null);
+        var boardCamera = Make<tk2dCamera>("BoardCamera");
         boardCamera.gameObject.AddComponent<Camera>();
         boardCamera.gameObject.AddComponent<BoardCamera>();
         board.BoardCamera = boardCamera.GetComponent<Camera>();

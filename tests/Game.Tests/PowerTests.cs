@@ -8,7 +8,7 @@ public class PowerTests
     static readonly string[] Powers = { "Katana", "Dragon", "Kunai", "Shuriken" };
 
     /// <summary>Level 1 with the given powers unlocked, each this many tokens short of ready.</summary>
-    static GameRun WithPowers(int short_, params string[] unlocked)
+    static GameRun WithPowers(int tokensShort, params string[] unlocked)
     {
         var run = GameRun.WithPlayer();
         run.Edit(save =>
@@ -17,7 +17,7 @@ public class PowerTests
             foreach (var power in unlocked)
             {
                 powers[power + "Unlocked"] = true;
-                powers[power + "Power"] = (int)powers[power + "ToUnlock"] - short_;
+                powers[power + "Power"] = (int)powers[power + "ToUnlock"] - tokensShort;
             }
         });
         return run;
