@@ -34,12 +34,12 @@ public class MoreGames : MonoBehaviour
     {
         if (!Closing)
         {
-            Black.FadeOut(Some);
+            Black.FadeOut(ZoomOut);
             Closing = true;
         }
     }
 
-    void Some()
+    void ZoomOut()
     {
         LeanTween.scale(gameObject, new Vector3(0, 0, 0), 1f).setEase(LeanTweenType.easeInBack).setOnComplete(Die);
     }

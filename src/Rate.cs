@@ -23,10 +23,10 @@ public class Rate : MonoBehaviour
 
     public void Close()
     {
-        Black.FadeOut(Some);
+        Black.FadeOut(ZoomOut);
     }
 
-    private void Some()
+    private void ZoomOut()
     {
         LeanTween.scale(this.gameObject, new Vector3(0, 0, 0), 1F).setEase(LeanTweenType.easeInBack).setOnComplete(Die);
     }
