@@ -43,7 +43,7 @@ public class Credits : MonoBehaviour
 			if (!LoadingLevel && !Loading.instance.LoadingNow)
 			{
 				LoadingLevel = true;
-				Loading.instance.LoadLevel(Loading.LasttLevelLoaded != string.Empty ? Loading.LasttLevelLoaded : "MainMenu");		
+				Loading.instance.LoadLevel(Loading.LastLevelLoaded != string.Empty ? Loading.LastLevelLoaded : "MainMenu");		
 			}
 		}	
 		
@@ -51,7 +51,7 @@ public class Credits : MonoBehaviour
 			Pause += Time.deltaTime;
 			
 			if (Pause > 2 && !LoadingLevel)  {
-				Loading.instance.LoadLevel(Loading.LasttLevelLoaded != string.Empty ? Loading.LasttLevelLoaded : "MainMenu");
+				Loading.instance.LoadLevel(Loading.LastLevelLoaded != string.Empty ? Loading.LastLevelLoaded : "MainMenu");
 			}
 		}
 	}

@@ -1,6 +1,6 @@
 /*
  * Loads scenes for the game: LoadingNow is true from the call until the new scene has run its first
- * frame, and LasttLevelLoaded names the scene that was left, for the credits to go back to.
+ * frame, and LastLevelLoaded names the scene that was left, for the credits to go back to.
  */
 using System.Collections;
 using UnityEngine;
@@ -8,7 +8,7 @@ using UnityEngine;
 public class Loading : MonoBehaviour
 {
     public static Loading instance;
-    public static string LasttLevelLoaded = string.Empty;
+    public static string LastLevelLoaded = string.Empty;
 
     public bool LoadingNow;
 
@@ -20,7 +20,7 @@ public class Loading : MonoBehaviour
     public void LoadLevel(string name)
     {
         LoadingNow = true;
-        LasttLevelLoaded = Application.loadedLevelName;
+        LastLevelLoaded = Application.loadedLevelName;
         StartCoroutine(DoLoadLevel(name));
     }
 

@@ -14,7 +14,7 @@ public class formGameHelp : MonoBehaviour
 
     void Start()
     {        
-        ShowActivePagew();
+        ShowActivePage();
     }
     
     public void OnEnable()
@@ -26,7 +26,7 @@ public class formGameHelp : MonoBehaviour
     /// Hides every non-null page, then shows the one at ActivePage, so ActivePage must be a valid
     /// index into Pages.
     /// </summary>
-    void ShowActivePagew()
+    void ShowActivePage()
     {
         foreach (GameObject go in Pages)
             if((go))
@@ -44,7 +44,7 @@ public class formGameHelp : MonoBehaviour
         ActivePage--;
         if(ActivePage <= 0)
             ActivePage = 0;
-        ShowActivePagew();
+        ShowActivePage();
     }
 
     public void Next()
@@ -52,7 +52,7 @@ public class formGameHelp : MonoBehaviour
         ActivePage++;
         if(ActivePage > Pages.Length-1)
             ActivePage = Pages.Length-1;
-        ShowActivePagew();
+        ShowActivePage();
     }
 
     public void Close()
