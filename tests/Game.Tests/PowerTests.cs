@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Text.RegularExpressions;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 public class PowerTests
@@ -13,7 +12,7 @@ public class PowerTests
         var run = GameRun.WithPlayer();
         run.Edit(save =>
         {
-            var powers = (JObject)save["playerList"][0]["Powers"];
+            var powers = save["playerList"][0]["Powers"];
             foreach (var power in unlocked)
             {
                 powers[power + "Unlocked"] = true;
