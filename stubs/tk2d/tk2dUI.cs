@@ -11,7 +11,6 @@ public class tk2dUIItem : MonoBehaviour
     public event Action<tk2dUIItem> OnDownUIItem, OnReleaseUIItem;
     public GameObject sendMessageTarget;
     public string SendMessageOnReleaseMethodName = "", SendMessageOnClickMethodName = "";
-    public bool IsPressed { get; private set; }
 
     void Send(string method)
     {
@@ -22,9 +21,7 @@ public class tk2dUIItem : MonoBehaviour
     {
         // A disabled UI camera casts no rays, so no item of its scene is pressed.
         if (tk2dUICamera.Current && !tk2dUICamera.Current.enabled) return;
-        IsPressed = true;
         OnDownUIItem?.Invoke(this);
-        IsPressed = false;
         OnReleaseUIItem?.Invoke(this); Send(SendMessageOnReleaseMethodName);
         OnClick?.Invoke(); Send(SendMessageOnClickMethodName);
     }
